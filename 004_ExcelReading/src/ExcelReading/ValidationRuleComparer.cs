@@ -1,0 +1,10 @@
+namespace ExcelReading
+{
+    /// <summary>
+    /// This class has no members.
+    /// </summary>
+    public class ValidationRuleComparer
+    {
+       
+    }
+}

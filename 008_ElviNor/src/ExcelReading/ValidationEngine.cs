@@ -1,0 +1,280 @@
+using System;
+using System.Collections.Generic;
+using System.Xml;
+using System.Xml.XPath;
+using System.Reflection;
+using System.IO;
+
+
+namespace ExcelReading
+{
+    /// <summary>
+    /// Validation Engine class
+    /// </summary>
+    public class ValidationEngine<T>
+    {
+      
+       
+        /// <summary>
+        /// Run
+        /// </summary>
+        /// <typeparam name="T"></typeparam>
+        /// <param name="ruleFileName"></param>
+        /// <param name="obj"></param>
+        /// <returns></returns> 
+        public static T Run<T>(string ruleFileName, T obj) 
+            where T: new()
+        {
+            T value = new T();
+            // The instance created above is replaced at once; the result is the same object that
+            // was passed in, possibly with outputs written onto it.
+            value = ValidateRule<T>(GetXMLNodes(ruleFileName),obj);
+            return value;
+        }
+
+        /// <summary>
+        /// Get rule Xml nodes
+        /// </summary>
+        /// <param name="fileName"></param>
+        /// <returns></returns>
+        private static XPathNodeIterator GetXMLNodes(string fileName)
+        {
+            XPathNodeIterator nodes;
+            XmlReaderSettings settings = new XmlReaderSettings();
+            // DTDs are refused and no external resources are resolved, so the rule file cannot
+            // pull in other files or expand entities.
+            settings.DtdProcessing = DtdProcessing.Prohibit;
+            settings.XmlResolver = null;
+            XPathDocument document;
+            using (XmlReader reader = XmlReader.Create(fileName, settings))
+            {
+                document = new XPathDocument(reader);
+            }
+            XPathNavigator navigator = document.CreateNavigator();
+            // Expects the layout Types/RuleSetClass/RuleSet/Rule, and each child element of a Rule
+            // is one key with value, operator, datatype and direction attributes.
+            nodes = navigator.Select("Types/RuleSetClass/RuleSet/Rule");
+            return nodes;
+        }
+
+        /// <summary>
+        /// Validate Rule for single
+        /// </summary>
+        /// <param name="nodes"></param>
+        /// <param name="paramObj"></param>
+        /// <returns></returns>
+        private static T ValidateRule<T>(XPathNodeIterator nodes, T paramObj)
+            where T : new()
+        {
+            try
+            {
+                Dictionary<string, string> ruleProperties = new Dictionary<string, string>();
+                Dictionary<string, string> customProperties = new Dictionary<string, string>();
+                Dictionary<string, string> output = new Dictionary<string, string>();
+                string key = string.Empty;
+                string value = string.Empty;
+                string operations = string.Empty;
+                string dataType = string.Empty;
+                string direction = string.Empty;
+                string lav = string.Empty;
+                int i = 0;
+                // One object is reused for every rule, so a property set by an earlier rule that
+                // the current rule does not mention keeps its old value during comparison.
+                T outPutData = new T();
+
+                Type type = paramObj.GetType();
+                PropertyInfo[] p = type.GetProperties();
+                PropertyInfo requirement = type.GetProperty("IsRequired");
+
+                foreach (PropertyInfo prop in p)
+                {
+                    // Throws if a property name repeats, which can happen when a derived class
+                    // hides a base property.
+                    ruleProperties.Add(prop.Name, Convert.ToString(prop.GetValue(paramObj, null)));
+                }
+
+                while (nodes.MoveNext())
+                {
+                    // Moves the shared iterator's current node into the rule; a rule with no child
+                    // elements is skipped without a comparison.
+                    if (nodes.Current.MoveToFirstChild())
+                    {
+                        do
+                        {
+                            key = nodes.Current.GetAttribute("key", string.Empty);
+                            value = nodes.Current.GetAttribute("value", string.Empty);
+                            operations = nodes.Current.GetAttribute("operator", string.Empty);
+                            dataType = nodes.Current.GetAttribute("datatype", string.Empty);
+                            direction = nodes.Current.GetAttribute("direction", string.Empty);
+                            // A key repeated within one rule throws, because the dictionary is
+                            // cleared only after a rule fails to match.
+                            customProperties.Add(key, value);
+
+                            Type type1 = outPutData.GetType();
+                            PropertyInfo[] propName = type1.GetProperties();
+
+                            foreach (PropertyInfo p2 in propName)
+                            {
+                                // The key must match the property name exactly, including case.
+                                if ((Convert.ToString(p2.Name).Equals(Convert.ToString(key))))
+                                {
+
+                                    // The datatype and direction checks ignore case; any other
+                                    // datatype or direction leaves the property untouched.
+                                    if ((Convert.ToString(dataType)).ToUpper().Equals("STRING"))
+                                    {
+                                        if ((Convert.ToString(direction)).ToUpper().Equals("INPUT"))
+                                        {
+                                            p2.SetValue(outPutData, value.ToString(), null);
+
+                                        }
+                                        else if ((Convert.ToString(direction)).ToUpper().Equals("OUTPUT"))
+                                        {
+                                            p2.SetValue(outPutData, value.ToString(), null);
+                                            // The value and its type are stored together, for
+                                            // example "12.5|DOUBLE", and split again on '|' when
+                                            // written back, so a string value containing '|' is
+                                            // cut short.
+                                            lav = value.ToString() + "|" + dataType;
+                                            // Only output values are kept here, for copying onto
+                                            // the caller's object once a rule matches.
+                                            output.Add(p2.Name, lav);
+                                        }
+
+                                    }
+
+                                    if ((Convert.ToString(dataType)).ToUpper().Equals("BOOLEAN"))
+                                    {
+                                        if ((Convert.ToString(direction)).ToUpper().Equals("INPUT"))
+                                        {
+                                            p2.SetValue(outPutData, Convert.ToBoolean(value), null);
+                                        }
+                                        else if ((Convert.ToString(direction)).ToUpper().Equals("OUTPUT"))
+                                        {
+                                            p2.SetValue(outPutData, Convert.ToBoolean(value), null);
+                                            lav = value.ToString() + "|" + dataType;
+                                            output.Add(p2.Name, lav);
+                                        }
+                                    }
+
+                                    if ((Convert.ToString(dataType)).ToUpper().Equals("DOUBLE"))
+                                    {
+                                        if ((Convert.ToString(direction)).ToUpper().Equals("INPUT"))
+                                        {
+                                            p2.SetValue(outPutData, Convert.ToDouble(value), null);
+                                        }
+                                        else if ((Convert.ToString(direction)).ToUpper().Equals("OUTPUT"))
+                                        {
+                                            p2.SetValue(outPutData, Convert.ToDouble(value), null);
+                                            lav = value.ToString() + "|" + dataType;
+                                            output.Add(p2.Name, lav);
+                                        }
+                                    }
+
+                                    if ((Convert.ToString(dataType)).ToUpper().Equals("INT"))
+                                    {
+                                        if ((Convert.ToString(direction)).ToUpper().Equals("INPUT"))
+                                        {
+                                            p2.SetValue(outPutData, Convert.ToInt32(value), null);
+                                        }
+                                        else if ((Convert.ToString(direction)).ToUpper().Equals("OUTPUT"))
+                                        {
+                                            p2.SetValue(outPutData, Convert.ToInt32(value), null);
+                                            lav = value.ToString() + "|" + dataType;
+                                            output.Add(p2.Name, lav);
+                                        }
+                                    }
+                                    if ((Convert.ToString(dataType)).ToUpper().Equals("DATETIME"))
+                                    {
+                                        if ((Convert.ToString(direction)).ToUpper().Equals("INPUT"))
+                                        {
+                                            // Date and number parsing follow the current culture,
+                                            // so the same rule file can read differently on other
+                                            // machines.
+                                            p2.SetValue(outPutData, Convert.ToDateTime(value), null);
+                                        }
+                                        else if ((Convert.ToString(direction)).ToUpper().Equals("OUTPUT"))
+                                        {
+                                            p2.SetValue(outPutData, Convert.ToDateTime(value), null);
+                                            lav = value.ToString() + "|" + dataType;
+                                            output.Add(p2.Name, lav);
+                                        }
+                                    }
+                                }
+                            }
+                        } while (nodes.Current.MoveToNext());
+
+                        ValidationAttributes<T> u = new ValidationAttributes<T>(paramObj);
+                        // Calls the Equals of T itself, not the wrapper built just above; rule
+                        // matching only works if T overrides Equals to compare its input
+                        // properties.
+                        if (Convert.ToBoolean(paramObj.Equals(outPutData)))
+                        {
+                            // Tests only the datatype of the rule's last element, so a rule ending
+                            // in an unknown type stops without writing any outputs.
+                            if ((Convert.ToString(dataType)).ToUpper().Equals("BOOLEAN") || (Convert.ToString(dataType)).ToUpper().Equals("STRING")
+                                || (Convert.ToString(dataType)).ToUpper().Equals("DOUBLE") || (Convert.ToString(dataType)).ToUpper().Equals("INT") || (Convert.ToString(dataType)).ToUpper().Equals("DATETIME"))
+                            {
+                                foreach (KeyValuePair<string, string> item in output)
+                                {
+                                    string s = item.Value.ToString();
+                                    var lavS = s.Split('|');
+                                    foreach (PropertyInfo p3 in p)
+                                    {
+                                        if ((Convert.ToString(p3.Name).Equals(Convert.ToString(item.Key))))
+                                        {
+                                            if ((Convert.ToString(lavS[1])).ToUpper().Equals("BOOLEAN"))
+                                            {
+                                                p3.SetValue(paramObj, Convert.ToBoolean(lavS[0].ToString()), null);
+                                            }
+                                            else if ((Convert.ToString(lavS[1])).ToUpper().Equals("STRING"))
+                                            {
+                                                p3.SetValue(paramObj, Convert.ToString(lavS[0].ToString()), null);
+                                            }
+                                            else if ((Convert.ToString(lavS[1])).ToUpper().Equals("DOUBLE"))
+                                            {
+                                                p3.SetValue(paramObj, Convert.ToDouble(lavS[0].ToString()), null);
+                                            }
+                                            else if ((Convert.ToString(lavS[1])).ToUpper().Equals("DATETIME"))
+                                            {
+                                                p3.SetValue(paramObj, Convert.ToDateTime(lavS[0].ToString()), null);
+                                            }
+                                            else if ((Convert.ToString(lavS[1])).ToUpper().Equals("INT"))
+                                            {
+                                                p3.SetValue(paramObj, Convert.ToInt32(lavS[0].ToString()), null);
+                                            }
+                                        }
+                                    }
+                                }
+                                // The first matching rule wins and later rules are never
+                                // evaluated.
+                                break;
+                            }
+                            else
+                            {
+                                break;
+                            }
+                        }
+                        else
+                        {
+                            // After a mismatch the collected outputs are dropped so they cannot
+                            // leak into a later rule.
+                            output.Clear();
+                            customProperties.Clear();
+                        }
+                    }
+                    i = i + 1;
+                }
+                
+            }
+            catch (Exception ex)
+            {
+                // Rethrowing the caught variable resets the exception's stack trace to this
+                // method.
+                throw ex;
+            }
+            // If no rule matches, the caller's object comes back with its values unchanged.
+            return paramObj;
+        }
+    }
+}
