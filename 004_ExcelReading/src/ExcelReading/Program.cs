@@ -19,7 +19,7 @@ namespace ExcelReading
         {
             try
             {
-                BizRuleCreator.Parameter param = new BizRuleCreator.Parameter();
+                Parameter param = new Parameter();
                 Param1 objXML = new Param1();
                 IssueParameter objIssue = new IssueParameter();
 

@@ -3,6 +3,14 @@ using System;
 namespace ElviNor.FrameworkLib
 {
     /// <summary>
+    /// A value taking part in an expression.
+    /// </summary>
+    public interface IOperand
+    {
+        object Value { get; }
+    }
+
+    /// <summary>
     /// A binary operator that combines a left and a right operand into a new operand.
     /// </summary>
     public interface IOperator

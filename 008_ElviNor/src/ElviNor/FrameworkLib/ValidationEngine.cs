@@ -98,7 +98,7 @@ namespace ElviNor.FrameworkLib
 
                 // The object that each rule's input values are written into; it is never reset
                 // between rules, so values from an earlier unmatched rule stay on it.
-                T returnObject = default(T) == null ? default(T) : new T();
+                T returnObject = new T();
 
                 // Property names and values of the caller's object are captured once, before any
                 // rule runs.
