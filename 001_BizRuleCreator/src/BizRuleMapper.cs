@@ -1,4 +1,4 @@
-namespace BizRuleCreator
+namespace ElviNor.BizRuleCreator
 {
     using System;
     using System.Data;
@@ -6,6 +6,7 @@ namespace BizRuleCreator
     using System.Configuration;
     using System.Collections.Generic;
     using System.Data.OleDb;
+    using System.IO;
 
     [Serializable]
     public class BizRuleMapper
@@ -35,7 +36,7 @@ namespace BizRuleCreator
                 List<string> objExcelFieldList = new List<string>();
                 List<string> objXMLFieldList = new List<string>();
 
-                objDs = ReadExcelFile(excelFilePath);
+                objDs = ReadExcelFile(excelFilePath, "Sheet1$");
 
                 // These are the headers as Jet reports them, before any space removal.
                 foreach (DataColumn objColumn in objDs.Tables[0].Columns)
@@ -44,7 +45,7 @@ namespace BizRuleCreator
                 }
 
                 RemoveSpace(objDs);
-                GenerateXML(objDs);
+                GenerateXML(objDs, new RulesetObject { RulesetFileOutputDirectory = ConfigurationSettings.AppSettings["xmlpath"], RulesetFileName = "BizRuleSetFinal" });
                 objTable.Columns.Add(new DataColumn("ExcelAttCol"));
                 objTable.Columns.Add(new DataColumn("XMLAttCol"));
                 objTable.Columns.Add(new DataColumn("Direction"));
@@ -56,15 +57,15 @@ namespace BizRuleCreator
             }
         }
 
-        public DataSet ReadExcelFile(string excelFilePath)
+        public DataSet ReadExcelFile(string excelFilePath, string sheetName)
         {
             try
             {
                 // The Jet provider with Excel 8.0 reads .xls workbooks and needs a 32-bit process.
-                // Only the sheet named Sheet1 is queried.
+                // The sheet is named as the provider lists it, such as "Sheet1$".
                 string strConnectionString = string.Format("Provider=Microsoft.Jet.OLEDB.4.0; data source={0}; Extended Properties=Excel 8.0;", excelFilePath);
 
-                OleDbDataAdapter adapter = new OleDbDataAdapter("select * from [Sheet1$]", strConnectionString);
+                OleDbDataAdapter adapter = new OleDbDataAdapter("select * from [" + sheetName + "]", strConnectionString);
 
                 DataSet objExcelDataSet = new DataSet();
 
@@ -86,7 +87,26 @@ namespace BizRuleCreator
             }
         }
 
-        public void GenerateXML(DataSet ds)
+        /// <summary>
+        /// Writes the rule file of the rule set: its name, description and class, one Field for each
+        /// column and one Rule for each row. Each column is named "Name|Direction|Type|Derived or
+        /// NotDerived|NullAllowed or NullNotAllowed"; columns named "exclude_..." are left out.
+        /// </summary>
+        public void GenerateXML(DataSet ds, RulesetObject objRuleset)
+        {
+            WriteRulesetFile(ds, objRuleset, Path.Combine(objRuleset.RulesetFileOutputDirectory, objRuleset.RulesetFileName + ".belnebex"));
+        }
+
+        /// <summary>
+        /// Rewrites an existing rule file in its folder: the table holds the rule values by the
+        /// position of the fields.
+        /// </summary>
+        public void UpdateRulXXML(DataSet ds, RulesetObject objRuleset)
+        {
+            WriteRulesetFile(ds, objRuleset, Path.Combine(objRuleset.RulesetFileOutputDirectoryForUpdate, objRuleset.RulesetFileName));
+        }
+
+        private void WriteRulesetFile(DataSet ds, RulesetObject objRuleset, string strFileName)
         {
             try
             {
@@ -94,13 +114,41 @@ namespace BizRuleCreator
                 XmlDeclaration xmldecl;
                 xmldecl = doc.CreateXmlDeclaration("1.0", "utf-8", null);
                 XmlElement root1 = doc.CreateElement("Types");
-                root1.SetAttribute("xmlns", "http://microsoft.com/XMLClassGeneratorSchema.xsd");
                 doc.InsertBefore(xmldecl, doc.DocumentElement);
                 doc.AppendChild(root1);
 
+                XmlElement rulesetName = doc.CreateElement("RuleSetName");
+                rulesetName.SetAttribute("text", objRuleset.RulesetName);
+                root1.AppendChild(rulesetName);
+                XmlElement rulesetDescription = doc.CreateElement("RuleSetDescription");
+                rulesetDescription.SetAttribute("text", objRuleset.RulesetDescription);
+                root1.AppendChild(rulesetDescription);
+
                 XmlElement RuleSetClass = doc.CreateElement("RuleSetClass");
-                RuleSetClass.SetAttribute("name", "MyClass");
+                RuleSetClass.SetAttribute("name", objRuleset.RulesetAttributeClassName);
                 root1.AppendChild(RuleSetClass);
+
+                List<int> columns = new List<int>();
+                XmlElement fields = doc.CreateElement("Fields");
+                for (int j = 0; j < ds.Tables[0].Columns.Count; j++)
+                {
+                    string[] strList = ds.Tables[0].Columns[j].ColumnName.Split('|');
+                    if (ds.Tables[0].Columns[j].ColumnName.ToUpper().StartsWith("EXCLUDE_"))
+                    {
+                        continue;
+                    }
+                    columns.Add(j);
+                    XmlElement field = doc.CreateElement("Field");
+                    field.SetAttribute("name", strList[0].Replace(" ", "").Trim());
+                    field.SetAttribute("type", strList[2]);
+                    field.SetAttribute("direction", strList[1]);
+                    field.SetAttribute("derived", strList[3]);
+                    field.SetAttribute("allownull", strList[4].Equals("NullAllowed") ? "true" : "false");
+                    fields.AppendChild(field);
+                }
+                XmlElement declaration = doc.CreateElement("Declaration");
+                declaration.AppendChild(fields);
+                RuleSetClass.AppendChild(declaration);
 
                 XmlElement RuleSet = doc.CreateElement("RuleSet");
 
@@ -111,17 +159,11 @@ namespace BizRuleCreator
                     XmlElement rules = doc.CreateElement("Rule");
                     // Rule IDs start at 1 and follow row order.
                     rules.SetAttribute("ID", (i + 1).ToString());
-                    // PrependChild then AppendChild on the same node moves it, so each Rule ends
-                    // up only under RuleSet, not under the root.
-                    doc.DocumentElement.PrependChild(rules);
                     RuleSet.AppendChild(rules);
-                    for (int j = 0; j < ds.Tables[0].Columns.Count; j++)
+                    foreach (int j in columns)
                     {
-                        string strCol = ds.Tables[0].Columns[j].Caption.ToString();
+                        string strCol = ds.Tables[0].Columns[j].ColumnName;
 
-                        // Every header must hold at least two '|' separators, such as
-                        // "Age|In|int". With fewer, strList[1] or strList[2] throws and stops the
-                        // whole file.
                         IList<string> strList = strCol.Split('|');
 
                         string strKey = strList[0].ToString();
@@ -155,14 +197,12 @@ namespace BizRuleCreator
                         {
                             data.SetAttribute("datatype", strType);
                         }
+                        data.SetAttribute("derived", strList[3].Equals("Derived") ? "true" : "false");
+                        data.SetAttribute("allownull", strList[4].Equals("NullAllowed") ? "true" : "false");
                         rules.AppendChild(data);
-                        // The file is rewritten after every cell, so a failure partway leaves a
-                        // file holding the rules built so far. The xmlpath setting is joined to
-                        // the file name as is, so it must end with a path separator.
-                        doc.Save(ConfigurationSettings.AppSettings["xmlpath"].ToString() + "BizRuleSetFinal.belnebex");
-
                     }
                 }
+                doc.Save(strFileName);
             }
             catch (Exception ex)
             {

@@ -661,57 +661,7 @@ namespace ElviNor.BizRuleCreator
         }
         private Project GetSelectedProjectHierarchyInstance()
         {
-            IVsHierarchy hierarchy = null;
-            IntPtr hierarchyPtr = IntPtr.Zero;
-            IntPtr selectionContainerPtr = IntPtr.Zero;
-
-            try
-            {
-                uint itemid;
-                IVsMultiItemSelect mis = null;
-                IVsMonitorSelection monitorSelection = Package.GetGlobalService(typeof(SVsShellMonitorSelection)) as IVsMonitorSelection;
-                if (monitorSelection == null) throw new InvalidOperationException();
-
-                ErrorHandler.ThrowOnFailure(monitorSelection.GetCurrentSelection(out hierarchyPtr,
-                                                                                    out itemid,
-                                                                                    out mis,
-                                                                                    out selectionContainerPtr));
-                
-                // A hierarchy is taken only for a single selected item. Multi-selection, shown by
-                // VSITEMID_SELECTION or a non-null mis, and no selection or VSITEMID_NIL all leave
-                // hierarchy null.
-                if ((itemid == VSConstants.VSITEMID_SELECTION) || (hierarchyPtr == IntPtr.Zero) || (mis != null) || (itemid == VSConstants.VSITEMID_NIL))
-                {
-                    // There may be multi selection and there currently is no one item selection or if no hierarchy is selected.
-                }
-                else
-                {
-                    hierarchy = Marshal.GetObjectForIUnknown(hierarchyPtr) as IVsHierarchy;
-                }
-
-                int hr;
-                string val = null;
-                uint hitemID;
-                hr = hierarchy.GetCanonicalName(itemid, out val);
-                hr = hierarchy.ParseCanonicalName(val, out hitemID);
-                object project;
-                // The project object is read from the hierarchy root, so selecting any item inside
-                // a project yields that project.
-                hr = hierarchy.GetProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_ExtObject, out project);
-                Project prj = (Project)project;
-                return prj;
-
-            }
-            finally
-            {
-                // GetCurrentSelection hands back add-ref'd pointers. Both are released here even
-                // when an exception is thrown; the RCW from GetObjectForIUnknown holds its own
-                // reference.
-                if (hierarchyPtr != IntPtr.Zero)
-                    Marshal.Release(hierarchyPtr);
-                if (selectionContainerPtr != IntPtr.Zero)
-                    Marshal.Release(selectionContainerPtr);
-            }
+            return VSEnvUtility.GetSelectedProjectHierarchyInstance();
         }
         private void EnumHierarchyItemsFlat(uint itemid, IVsHierarchy hierarchy, int recursionLevel, bool visibleNodesOnly, ProcessHierarchyNode processNodeFunc)
         {
