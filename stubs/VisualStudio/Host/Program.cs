@@ -2,7 +2,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Windows.Forms;
 
 namespace DevenvStandIn
 {
@@ -25,7 +24,6 @@ namespace DevenvStandIn
                 Console.Error.WriteLine("usage: devenv /setup | devenv <project file> [command ...]");
                 return 2;
             }
-            Application.EnableVisualStyles();
             using (Shell shell = new Shell(args[0]))
             {
                 shell.LoadPackage(typeof(ElviNor.BizRuleCreator.BizRuleXVS2010Package).Assembly);
