@@ -14,7 +14,7 @@ namespace Tests
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file);
         }
 
-        public static string Run(string exe, string workDir, string args = "")
+        public static string Run(string exe, string workDir, string args = "", string registry = null)
         {
             ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + args)
             {
@@ -24,6 +24,8 @@ namespace Tests
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             };
+            if (registry != null)
+                psi.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry;
             using (Process p = Process.Start(psi))
             {
                 p.StandardInput.Close();
