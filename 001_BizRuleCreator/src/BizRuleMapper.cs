@@ -103,7 +103,7 @@ namespace ElviNor.BizRuleCreator
         /// </summary>
         public void UpdateRulXXML(DataSet ds, RulesetObject objRuleset)
         {
-            WriteRulesetFile(ds, objRuleset, Path.Combine(objRuleset.RulesetFileOutputDirectoryForUpdate, objRuleset.RulesetFileName));
+            WriteRulesetFile(ds, objRuleset, Path.Combine(objRuleset.RulesetFileOutputDirectoryForUpdate, Path.GetFileName(objRuleset.RulesetFileName)));
         }
 
         private void WriteRulesetFile(DataSet ds, RulesetObject objRuleset, string strFileName)

@@ -351,6 +351,7 @@ namespace ElviNor.BizRuleCreator
                     lstPropViewName.Add(excelColumn.Caption);
                 }
             }
+            GenerateAttributeClass(lstPropViewName, SelectedProjectType);
 
             btnCancel.Text = "Finish";
             if (OnRuleXGenerated != null)
@@ -604,19 +605,19 @@ namespace ElviNor.BizRuleCreator
                 string strDotCsFileName = string.Empty;
                 if (selectedProjType.Equals(".csproj"))
                 {
-                    strDotCsFileName = OutputDir + "\\" + OutputAttributeFileName + ".cs";
+                    strDotCsFileName = Path.Combine(OutputDir, OutputAttributeFileName + ".cs");
                 }
                 else if (selectedProjType.Equals(".vbproj"))
                 {
-                    strDotCsFileName = OutputDir + "\\" + OutputAttributeFileName + ".vb";
+                    strDotCsFileName = Path.Combine(OutputDir, OutputAttributeFileName + ".vb");
                 }
                 else if (selectedProjType.Equals(".jsproj"))
                 {
-                    strDotCsFileName = OutputDir + "\\" + OutputAttributeFileName + ".js";
+                    strDotCsFileName = Path.Combine(OutputDir, OutputAttributeFileName + ".js");
                 }
                 else
                 {
-                    strDotCsFileName = OutputDir + "\\" + OutputAttributeFileName + ".cs";
+                    strDotCsFileName = Path.Combine(OutputDir, OutputAttributeFileName + ".cs");
                 }
 
                 NameSpace = "BizRuleCreator";

@@ -579,11 +579,9 @@ namespace ElviNor.BizRuleCreator
                     }
                     //Code to set the custom tool and add reference of RulXF dll
                     int vsPrjID = 0;
-                    // Keeps only the part after the last backslash, e.g.
-                    // "C:\Windows\Temp\BizRuleGen\Order.belnebex" gives "Order.belnebex". With no
-                    // backslash, LastIndexOf gives -1, so the whole string is kept.
-                    vsPrjID=ruleFileName.LastIndexOf('\\');
-                    string strBizeRuleFileName = ruleFileName.Substring(vsPrjID + 1);
+                    // Keeps only the file name, e.g. "C:\Windows\Temp\BizRuleGen\Order.belnebex"
+                    // gives "Order.belnebex".
+                    string strBizeRuleFileName = Path.GetFileName(ruleFileName);
                     ProjectItem ProjItm = mProject.ProjectItems.Item("BIZRULEGEN");
                     // The item is looked up by its bare file name, because AddFromFileCopy keeps
                     // the file name when it copies into the folder.
@@ -595,7 +593,7 @@ namespace ElviNor.BizRuleCreator
                     VSProject mVSProject1 = (VSProject)mProject.Object;
                     // The framework library is expected next to this extension's own assembly. The
                     // reference is added only on the branch that creates the folder.
-                    mVSProject1.References.Add(RetrieveAssemblyDirectory() + "\\BelneBexFrameworkLib.dll");// added the refrence of rulxfrmwk to the solution
+                    mVSProject1.References.Add(Path.Combine(RetrieveAssemblyDirectory(), "BelneBexFrameworkLib.dll"));// added the refrence of rulxfrmwk to the solution
                 }
                 else
                 {
@@ -604,8 +602,7 @@ namespace ElviNor.BizRuleCreator
                     pItem.ProjectItems.AddFromFileCopy(ruleFileName);
                     mProject.Save();
                     int vsPrjID2 = 0;
-                    vsPrjID2=ruleFileName.LastIndexOf('\\');
-                    string strBizeRuleFileName = ruleFileName.Substring(vsPrjID2 + 1);
+                    string strBizeRuleFileName = Path.GetFileName(ruleFileName);
                     ProjectItem ProjItmRuleFile = pItem.ProjectItems.Item(strBizeRuleFileName);
                     ProjItmRuleFile.Properties.Item("CustomTool").Value = "BelneBexObjectGenerator";
                     mProject.Save();
@@ -633,8 +630,7 @@ namespace ElviNor.BizRuleCreator
                 ProjectItem pItem = mProject.ProjectItems.Item("BIZRULEGEN");
                 mProject.Save();
                 int vsPrjID = 0;
-                vsPrjID=ruleFileName.LastIndexOf('\\');
-                string strBizeRuleFileName = ruleFileName.Substring(vsPrjID + 1);
+                string strBizeRuleFileName = Path.GetFileName(ruleFileName);
                 ProjectItem ProjItmRuleFile = pItem.ProjectItems.Item(strBizeRuleFileName);
 
                 // Clearing the custom tool and setting it back, with a save after each step,
