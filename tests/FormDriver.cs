@@ -77,7 +77,6 @@ namespace Tests
                     }
                     try
                     {
-                        File.AppendAllText("/tmp/driver.log", DateTime.Now.ToString("HH:mm:ss.fff") + " tick " + next + " forms " + string.Join(",", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + (f.Visible ? "+" : "-"))) + "\n");
                         if (next < steps.Count && failure == null && steps[next].Key())
                         {
                             // Acted on after the tick returns, so that the timer keeps ticking in

@@ -40,7 +40,7 @@ namespace Tests
         /// Creates a rule file from a workbook through command 0x104; returns the proposed name and
         /// the files in the temp folder when the package collected them.
         /// </summary>
-        string[] CreateFromWorkbook(string workbook, out string proposed, out string log)
+        string[] CreateFromWorkbook(string workbook, out string proposed, out string log, string description = "Required flag by activity")
         {
             string[] collected = null;
             classSource = null;
@@ -58,7 +58,7 @@ namespace Tests
                     Row(form, "Source System").Cells["Exclude"].Value = true;
                     Row(form, "Is Required").Cells["Direction"].Value = "Output";
                     Row(form, "Is Required").Cells["DataType"].Value = "boolean";
-                    Fill(form, "Issue rules", "Required flag by activity");
+                    Fill(form, "Issue rules", description);
                     EventHandler peek = (s, e) =>
                     {
                         collected = Directory.GetFiles(TempOutputDir).Select(Path.GetFileName).OrderBy(f => f).ToArray();
@@ -69,15 +69,17 @@ namespace Tests
                     FormDriver.Field<Button>(form, "btnGenerate").PerformClick();
                 })
                 .CloseMessageBox();
+            if (description.Length == 0)
+                driver.OnForm<BizRuleGenerater>(form => form.Close());
             vs.Shell.Select(null);
             log = vs.Run(() => driver.Run(() => vs.Shell.Invoke(0x104)));
-            Assert.Equal(new[] { "BelneBex Item successfully created." }, driver.MessageBoxes);
+            Assert.Equal(new[] { description.Length == 0 ? "Mandatory input required..." : "BelneBex Item successfully created." }, driver.MessageBoxes);
             proposed = name;
             return collected;
         }
 
         [Fact]
-        public void J3_J5_CreateThenUpdateRuleFile()
+        public void J3_J4_J5_CreateFromWorkbookAndRangeThenUpdate()
         {
             string workbook = Workbook.BizRuleSet(Path.Combine(RuleFile.TempDir(), "Rules.xls"));
             string proposed, log;
@@ -97,6 +99,9 @@ namespace Tests
             Assert.Equal("ActivityIndex,IsRequired,Count", string.Join(",", doc.SelectNodes("Types/RuleSetClass/Declaration/Fields/Field/@name").Cast<XmlNode>().Select(n => n.Value)));
             Assert.Equal("boolean", doc.SelectSingleNode("Types/RuleSetClass/RuleSet/Rule[@ID='2']/data[@key='IsRequired']/@datatype").Value);
 
+            XMLRecordGenerator reader = new XMLRecordGenerator();
+            Assert.True(reader.GenerateData(reader.GetXMLNodes(ruleFile)).Rows.Count >= 3);
+
             // The class file compiles against the framework library and matches a rule of the file.
             var results = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(
                 new System.CodeDom.Compiler.CompilerParameters(new[] { "System.dll", Consoles.Bin("BelneBexFrameworkLib.dll") }) { GenerateInMemory = true }, classSource);
@@ -112,6 +117,68 @@ namespace Tests
             Assert.Equal("BelneBexItem2", proposed);
             Assert.True(File.Exists(Path.Combine(vs.ProjectDir, "BizRuleGen", "BelneBexItem2.belnebex")));
             Assert.DoesNotContain("reference added", log);
+
+            CreateFromPastedRange();
+
+            // J5: update the first file in place.
+            string[] loaded = null;
+            FormDriver update = new FormDriver()
+                .OnForm<BizRuleGenerater>(form =>
+                {
+                    DataGridView grid = FormDriver.Field<DataGridView>(form, "dgvBizRuleMapper");
+                    loaded = new[] { FormDriver.Field<TextBox>(form, "txtRulesetName").Text, FormDriver.Field<TextBox>(form, "txtRulesetDesc").Text, form.ClassNameForUpdate }
+                        .Concat(grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells[0].Value + "|" + r.Cells["Direction"].Value + "|" + r.Cells["DataType"].Value)).ToArray();
+                    grid.Rows[1].Cells["Direction"].Value = "Input";
+                    grid.Rows.Add("Priority", "Input", "string", false, false, true);
+                    FormDriver.Field<Button>(form, "btnGenerate").PerformClick();
+                })
+                .CloseMessageBox();
+            vs.Shell.Select("BizRuleGen/BelneBexItem1.belnebex");
+            log = vs.Run(() => update.Run(() => vs.Shell.Invoke(0x200)));
+            Assert.Equal(new[] { "Issue rules", "Required flag by activity", "BelneBexItem1", "ActivityIndex|Input|string", "IsRequired|Output|boolean", "Count|Output|int" }, loaded);
+            Assert.Equal(new[] { "BelneBex Item successfully Updated." }, update.MessageBoxes);
+            doc.Load(ruleFile);
+            Assert.Equal("Input", doc.SelectSingleNode("Types/RuleSetClass/Declaration/Fields/Field[@name='IsRequired']/@direction").Value);
+            Assert.Equal("true", doc.SelectSingleNode("Types/RuleSetClass/Declaration/Fields/Field[@name='Priority']/@allownull").Value);
+            XmlNode rule2 = doc.SelectSingleNode("Types/RuleSetClass/RuleSet/Rule[@ID='2']");
+            Assert.Equal("A2|False|5|", string.Join("|", rule2.SelectNodes("data/@value").Cast<XmlNode>().Select(n => n.Value)));
+            Assert.True(log.IndexOf("set to ''") < log.IndexOf("set to 'BelneBexObjectGenerator'"), log);
+        }
+
+        [Fact]
+        public void J3_MandatoryInputIsRequired()
+        {
+            string proposed, log;
+            Assert.Null(CreateFromWorkbook(Workbook.BizRuleSet(Path.Combine(RuleFile.TempDir(), "Rules.xls")), out proposed, out log, ""));
+            Assert.DoesNotContain("file added", log);
+        }
+
+        /// <summary>
+        /// J4: a rule file from a range pasted on the "Copy Range from Excel" tab.
+        /// </summary>
+        void CreateFromPastedRange()
+        {
+            string name = null;
+            FormDriver driver = new FormDriver()
+                .OnForm<BizRuleGenerater>(form =>
+                {
+                    name = FormDriver.Field<TextBox>(form, "txtRulesetFileName").Text;
+                    FormDriver.Field<TabControl>(form, "tabOption").SelectedIndex = 1;
+                    DataGridView range = FormDriver.Field<DataGridView>(form, "dgvExcelRangeCopy");
+                    Clipboard.SetText("Region Code\tIs Open\r\nN1\tTRUE\r\nS2\tFALSE\r\n");
+                    FormDriver.Call(form, "dgvExcelRangeCopy_KeyUp", range, new KeyEventArgs(Keys.Control | Keys.V));
+                    FormDriver.Call(form, "lnkRefreshSchema_Click", form, EventArgs.Empty);
+                    Fill(form, "Regions", "Open regions");
+                    FormDriver.Field<Button>(form, "btnGenerate").PerformClick();
+                })
+                .CloseMessageBox();
+            vs.Shell.Select(null);
+            vs.Run(() => driver.Run(() => vs.Shell.Invoke(0x104)));
+            Assert.Equal(new[] { "BelneBex Item successfully created." }, driver.MessageBoxes);
+            XmlDocument doc = new XmlDocument();
+            doc.Load(Path.Combine(vs.ProjectDir, "BizRuleGen", name + ".belnebex"));
+            Assert.Equal("S2|FALSE", string.Join("|", doc.SelectNodes("Types/RuleSetClass/RuleSet/Rule[@ID='2']/data/@value").Cast<XmlNode>().Select(n => n.Value)));
+            Assert.Equal("RegionCode", doc.SelectSingleNode("Types/RuleSetClass/Declaration/Fields/Field/@name").Value);
         }
     }
 }
