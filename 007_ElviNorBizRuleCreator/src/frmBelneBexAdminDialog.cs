@@ -118,6 +118,18 @@ namespace ElviNor.BizRuleCreator
 
         }
 
+        /// <summary>
+        /// Shows the folder of this rule file and the file itself, as a click on it in the tree
+        /// does.
+        /// </summary>
+        public void OpenBelneBexFile(string belneBexFile)
+        {
+            ListDirectory(tvBelneBexFileList, Path.GetDirectoryName(belneBexFile));
+            TreeNode node = tvBelneBexFileList.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == Path.GetFileName(belneBexFile));
+            tvBelneBexFileList.SelectedNode = node;
+            tvBelneBexFileList_NodeMouseClick(tvBelneBexFileList, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
+        }
+
         private void ListDirectory(TreeView treeView, string path)
         {
             treeView.Nodes.Clear();
@@ -540,7 +552,7 @@ namespace ElviNor.BizRuleCreator
                     // Clicking the root folder node leaves the path empty. A file node is joined
                     // to the folder shown in the path label, which assumes files are direct
                     // children of that folder.
-                    belnebexFile = lblBelneBexPath.Text + "\\" + e.Node.Text;
+                    belnebexFile = Path.Combine(lblBelneBexPath.Text, e.Node.Text);
                 }
 
                 RefreshBelneBexGrid(belnebexFile);

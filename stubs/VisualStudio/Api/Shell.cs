@@ -15,6 +15,8 @@ namespace Microsoft.VisualStudio
         public const int S_FALSE = 1;
         public const int E_FAIL = unchecked((int)0x80004005);
         public const int E_NOTIMPL = unchecked((int)0x80004001);
+        public const int E_INVALIDARG = unchecked((int)0x80070057);
+        public const int VS_E_INCOMPATIBLEDOCDATA = unchecked((int)0x80041FEA);
         public const uint VSITEMID_NIL = 0xFFFFFFFF;
         public const uint VSITEMID_ROOT = 0xFFFFFFFE;
         public const uint VSITEMID_SELECTION = 0xFFFFFFFD;
@@ -126,6 +128,30 @@ namespace Microsoft.VisualStudio.Shell
         {
             base.AddCommand(command);
             commands.Add(command);
+        }
+    }
+
+    /// <summary>
+    /// A document or tool window's pane; Window is the control that the host shows.
+    /// </summary>
+    public abstract class WindowPane : IDisposable
+    {
+        protected WindowPane(IServiceProvider provider)
+        {
+        }
+
+        public virtual System.Windows.Forms.IWin32Window Window
+        {
+            get { return null; }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
         }
     }
 

@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Windows.Forms;
 
 namespace DevenvStandIn
 {
@@ -57,6 +58,10 @@ namespace DevenvStandIn
                     break;
                 case "invoke":
                     shell.Invoke(argument.StartsWith("0x") ? int.Parse(argument.Substring(2), NumberStyles.HexNumber) : int.Parse(argument));
+                    break;
+                case "open":
+                    using (Form frame = shell.Open(argument))
+                        frame.ShowDialog();
                     break;
                 case "":
                     break;

@@ -10,6 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
@@ -83,6 +84,39 @@ namespace DevenvStandIn
             IVsHierarchy oldHierarchy = old == VSConstants.VSITEMID_NIL ? null : Project;
             foreach (IVsSelectionEvents sink in sinks.Values.ToArray())
                 sink.OnSelectionChanged(oldHierarchy, old, null, null, Project, selectedItem, null, null);
+        }
+
+        /// <summary>
+        /// Opens a file in the editor that the package registered for its extension, in the
+        /// designer view, and returns the window frame that shows the editor's pane.
+        /// </summary>
+        public Form Open(string file)
+        {
+            string path = Path.GetFullPath(file);
+            ProvideEditorExtensionAttribute extension = package.GetType().GetCustomAttributes(typeof(ProvideEditorExtensionAttribute), true)
+                .Cast<ProvideEditorExtensionAttribute>().First(a => a.Extension.Equals(Path.GetExtension(path), StringComparison.OrdinalIgnoreCase));
+            IVsEditorFactory factory = editors.Values.First(e => e.Key == extension.FactoryType.GUID).Value;
+            Guid designerView = new Guid("7651a702-06e5-11d1-8ebd-00a0c90f26ea");
+            string physicalView;
+            ErrorHandler.ThrowOnFailure(factory.MapLogicalView(ref designerView, out physicalView));
+            bool inProject = path.StartsWith(Project.Folder + Path.DirectorySeparatorChar);
+            IntPtr view, docData;
+            string caption;
+            Guid commandUI;
+            int flags;
+            ErrorHandler.ThrowOnFailure(factory.CreateEditorInstance(2, path, physicalView, inProject ? Project : null,
+                inProject ? Project.ItemId(path.Substring(Project.Folder.Length + 1)) : VSConstants.VSITEMID_NIL,
+                IntPtr.Zero, out view, out docData, out caption, out commandUI, out flags));
+            WindowPane pane = (WindowPane)Marshal.GetObjectForIUnknown(view);
+            Marshal.Release(view);
+            Marshal.Release(docData);
+            Control window = (Control)pane.Window;
+            Form frame = new Form { Text = Path.GetFileName(path) + caption, ClientSize = window.Size };
+            window.Dock = DockStyle.Fill;
+            frame.Controls.Add(window);
+            frame.FormClosed += (s, e) => pane.Dispose();
+            Log("opened " + path + " in " + factory.GetType().Name + " (" + physicalView + " view)");
+            return frame;
         }
 
         public object GetService(Type serviceType)

@@ -47,7 +47,16 @@ namespace ElviNor.BizRuleCreator
             pbstrEditorCaption = null;
             pguidCmdUI = GetType().GUID;
             pgrfCDW = 0;
-            return VSConstants.E_NOTIMPL;
+            if (punkDocDataExisting != IntPtr.Zero)
+                return VSConstants.VS_E_INCOMPATIBLEDOCDATA;
+            if (!pszMkDocument.EndsWith(".belnebex", StringComparison.OrdinalIgnoreCase))
+                return VSConstants.E_INVALIDARG;
+
+            EditorPane pane = new EditorPane(serviceProvider, pszMkDocument);
+            ppunkDocView = Marshal.GetIUnknownForObject(pane);
+            ppunkDocData = Marshal.GetIUnknownForObject(pane);
+            pbstrEditorCaption = " [Design]";
+            return VSConstants.S_OK;
         }
 
         public int Close()

@@ -299,10 +299,14 @@ namespace ElviNor.BizRuleCreator
                         childDataNodeElement.SetAttribute("operator", "EQUALS");
                         childDataNodeElement.SetAttribute("datatype", key);
                         childDataNodeElement.SetAttribute("value", newValue);
-                        childDataNodeElement.SetAttribute("direction", directionattr);
-                        // The derived attribute is written with the direction value taken from the
-                        // same split.
-                        childDataNodeElement.SetAttribute("derived", directionattr);
+                        // The direction is cut from the type row's "<type> (<direction>)", which
+                        // ends in ":null" when the field allows null, so it reads
+                        // "<direction>):nul" then. Derived is taken from the same key in the
+                        // file's existing rules.
+                        XPathNavigator sameKey = ruleXDoc.SelectSingleNode("Types/RuleSetClass/RuleSet/Rule/data[@key=" + ToXPathLiteral(dicInodes.Key) + "]");
+                        childDataNodeElement.SetAttribute("direction", directionattr.Split(')')[0]);
+                        childDataNodeElement.SetAttribute("derived", sameKey == null ? "false" : sameKey.GetAttribute("derived", string.Empty));
+                        childDataNodeElement.SetAttribute("allownull", directionattr.EndsWith(":nul") ? "true" : "false");
                         ruleNodeElement.AppendChild(childDataNodeElement);
                     }                                        
                 }
