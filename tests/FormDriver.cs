@@ -30,7 +30,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Closes the next message box, keeping its text.
+        /// Answers the next message box with OK, keeping its text.
         /// </summary>
         public FormDriver CloseMessageBox()
         {
@@ -38,7 +38,11 @@ namespace Tests
             {
                 Form box = MessageBox();
                 MessageBoxes.Add(Convert.ToString(box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box)));
-                box.Close();
+                Button ok = All(box).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+                if (ok != null)
+                    ok.PerformClick();
+                else
+                    box.Close();
             });
         }
 

@@ -307,7 +307,8 @@ namespace ElviNor.BizRuleCreator
 
             // A non-null RuleID means the paste overwrites an existing rule. A null RuleID means
             // the target is the new row and a fresh ID is assigned.
-            if (dgvRulesetManagement.Rows[iRowIndex].Cells[0].Value != null)
+            bool pasteOnNewRow = dgvRulesetManagement.Rows[iRowIndex].Cells[0].Value == null;
+            if (!pasteOnNewRow)
             {
                 string belneBexRowID = dgvRulesetManagement.Rows[iRowIndex].Cells[0].Value.ToString();
             }
@@ -336,7 +337,7 @@ namespace ElviNor.BizRuleCreator
                     // For an existing row, old and new values are recorded per field so the edit
                     // can be saved. For the new row, values are only copied in, and the row is
                     // registered through SetRuleXFieldList below.
-                    if (BelneBexPasteRowIndex != dgvRulesetManagement.Rows.Count-2)
+                    if (!pasteOnNewRow)
                     {
                         objBelneBexAtt = new BelneBexAttributeObject();
                         objBelneBexAtt.KeyFieldOldValue = dgvRulesetManagement.Rows[BelneBexPasteRowIndex].Cells[item.Index].Value.ToString();
@@ -361,7 +362,7 @@ namespace ElviNor.BizRuleCreator
             }
 
 
-            if (BelneBexPasteRowIndex != dgvRulesetManagement.Rows.Count - 2)
+            if (!pasteOnNewRow)
             {
                 Action = BelneBexActionEnum.RULXEDIT;
             }
@@ -825,9 +826,10 @@ namespace ElviNor.BizRuleCreator
                     SetRuleXFieldList(NewAddedRowIndex);
                 }
 
-                // A row whose header reads "OR" is marked for adding rather than editing. Any
-                // other row sets the action to edit, so the last row left decides what Save does.
-                if (NewAddedRowIndex != -1 && dgvRulesetManagement.Rows[e.RowIndex].HeaderCell.Value.ToString().Trim().ToUpper().Equals("OR"))
+                // The added row, or a row whose header reads "OR", is marked for adding rather
+                // than editing. Any other row sets the action to edit, so the last row left
+                // decides what Save does.
+                if (NewAddedRowIndex != -1 && (NewAddedRowIndex == e.RowIndex || Convert.ToString(dgvRulesetManagement.Rows[e.RowIndex].HeaderCell.Value).Trim().ToUpper().Equals("OR")))
                 {
                     Action = BelneBexActionEnum.RULXADD;
                 }
@@ -1089,6 +1091,9 @@ namespace ElviNor.BizRuleCreator
             dgvRulesetManagement.Rows[iClickedRowIndex+1].HeaderCell.Value = "OR";
             int newRowIndex = iClickedRowIndex + 1;
             NewAddedRowIndex = newRowIndex;
+            // The condition is saved as a new rule under the next free ID, the last one of the
+            // renumbered grid.
+            NewRuleID = Convert.ToString(dgvRulesetManagement.Rows[dgvRulesetManagement.Rows.Count - 2].Cells["RuleID"].Value);
         }
 
         int iClickedRowIndex = 0;
