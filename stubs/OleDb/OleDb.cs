@@ -204,38 +204,16 @@ namespace System.Data.OleDb
         }
     }
 
-    public sealed class OleDbDataReader : IDisposable
+    /// <summary>
+    /// A reader over the rows that the statement selected.
+    /// </summary>
+    public sealed class OleDbDataReader
     {
         private readonly DataTableReader _reader;
 
         internal OleDbDataReader(DataTable table)
         {
             _reader = table.CreateDataReader();
-        }
-
-        public int FieldCount
-        {
-            get { return _reader.FieldCount; }
-        }
-
-        public object this[int ordinal]
-        {
-            get { return _reader[ordinal]; }
-        }
-
-        public bool Read()
-        {
-            return _reader.Read();
-        }
-
-        public void Close()
-        {
-            _reader.Close();
-        }
-
-        public void Dispose()
-        {
-            Close();
         }
     }
 

@@ -10,22 +10,18 @@ namespace EnvDTE
         SelectedItems SelectedItems { get; }
     }
 
-    public interface SelectedItems : IEnumerable
+    public interface SelectedItems
     {
-        int Count { get; }
         SelectedItem Item(object index);
     }
 
     public interface SelectedItem
     {
-        string Name { get; }
-        Project Project { get; }
         ProjectItem ProjectItem { get; }
     }
 
     public interface Project
     {
-        string Name { get; }
         string FullName { get; }
         ProjectItems ProjectItems { get; }
         DTE DTE { get; }
@@ -35,7 +31,6 @@ namespace EnvDTE
 
     public interface ProjectItems : IEnumerable
     {
-        int Count { get; }
         ProjectItem Item(object index);
         ProjectItem AddFolder(string Name, string Kind = "{6BB5F8EF-4483-11D3-8BCF-00C04F8EC28C}");
         ProjectItem AddFromFileCopy(string FilePath);
@@ -48,14 +43,13 @@ namespace EnvDTE
         Properties Properties { get; }
     }
 
-    public interface Properties : IEnumerable
+    public interface Properties
     {
         Property Item(object index);
     }
 
     public interface Property
     {
-        string Name { get; }
         object Value { get; set; }
     }
 

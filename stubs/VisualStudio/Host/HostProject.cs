@@ -47,7 +47,6 @@ namespace DevenvStandIn
         public ProjectItems ProjectItems { get { return new HostItems(this, ""); } }
         public DTE DTE { get { return this; } }
         public object Object { get { return new VSProjectProxy(this).GetTransparentProxy(); } }
-        Project SelectedItem.Project { get { return this; } }
         ProjectItem SelectedItem.ProjectItem { get { return null; } }
 
         public SelectedItems SelectedItems
