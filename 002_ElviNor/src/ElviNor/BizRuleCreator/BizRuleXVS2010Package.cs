@@ -578,7 +578,6 @@ namespace ElviNor.BizRuleCreator
                         }
                     }
                     //Code to set the custom tool and add reference of RulXF dll
-                    int vsPrjID = 0;
                     // Keeps only the file name, e.g. "C:\Windows\Temp\BizRuleGen\Order.belnebex"
                     // gives "Order.belnebex".
                     string strBizeRuleFileName = Path.GetFileName(ruleFileName);
@@ -601,7 +600,6 @@ namespace ElviNor.BizRuleCreator
                     ProjectItem pItem = mProject.ProjectItems.Item("BIZRULEGEN");
                     pItem.ProjectItems.AddFromFileCopy(ruleFileName);
                     mProject.Save();
-                    int vsPrjID2 = 0;
                     string strBizeRuleFileName = Path.GetFileName(ruleFileName);
                     ProjectItem ProjItmRuleFile = pItem.ProjectItems.Item(strBizeRuleFileName);
                     ProjItmRuleFile.Properties.Item("CustomTool").Value = "BelneBexObjectGenerator";
@@ -629,7 +627,6 @@ namespace ElviNor.BizRuleCreator
                 // Make the Rule generation perform in the Rule Updation directory in the solution
                 ProjectItem pItem = mProject.ProjectItems.Item("BIZRULEGEN");
                 mProject.Save();
-                int vsPrjID = 0;
                 string strBizeRuleFileName = Path.GetFileName(ruleFileName);
                 ProjectItem ProjItmRuleFile = pItem.ProjectItems.Item(strBizeRuleFileName);
 
