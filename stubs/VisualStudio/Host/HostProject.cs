@@ -53,15 +53,8 @@ namespace DevenvStandIn
         {
             get
             {
-                IntPtr unknown;
-                uint itemid;
-                IVsMultiItemSelect multi;
-                IntPtr container;
-                shell.GetCurrentSelection(out unknown, out itemid, out multi, out container);
-                if (unknown != IntPtr.Zero)
-                    System.Runtime.InteropServices.Marshal.Release(unknown);
                 object item;
-                GetProperty(itemid, (int)__VSHPROPID.VSHPROPID_ExtObject, out item);
+                GetProperty(shell.SelectedItemId, (int)__VSHPROPID.VSHPROPID_ExtObject, out item);
                 return new Selection(item as SelectedItem);
             }
         }

@@ -34,6 +34,11 @@ namespace DevenvStandIn
 
         public HostProject Project { get; private set; }
 
+        public uint SelectedItemId
+        {
+            get { return selectedItem; }
+        }
+
         public Package Package
         {
             get { return package; }
