@@ -60,8 +60,10 @@ namespace DevenvStandIn
                     shell.Invoke(argument.StartsWith("0x") ? int.Parse(argument.Substring(2), NumberStyles.HexNumber) : int.Parse(argument));
                     break;
                 case "open":
+                    // Not ShowDialog: Mono's disables every open form, the editor's panel with it.
                     using (Form frame = shell.Open(argument))
-                        frame.ShowDialog();
+                        Application.Run(frame);
+                    Application.DoEvents(); // lets the closed window go before stdin is read again
                     break;
                 case "":
                     break;
