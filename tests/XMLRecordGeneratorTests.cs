@@ -34,7 +34,7 @@ namespace Tests
             Assert.Equal("1:ACME,8;2:Bob,7;3:Eve,9", Values(file));
 
             records.RemoveBelneBexData(file, new List<string> { "1", "3" });
-            Assert.Equal("2:Bob,7", Values(file));
+            Assert.Equal("1:Bob,7", Values(file));
         }
     }
 }

@@ -498,6 +498,13 @@ namespace ElviNor.BizRuleCreator
                     parentnode.RemoveChild(rulenode);
                 }
 
+                // The remaining rules are numbered 1..n in their order, as the panel's grid is.
+                int ruleNumber = 0;
+                foreach (XmlElement remaining in doc.SelectNodes("/Types/RuleSetClass/RuleSet/Rule"))
+                {
+                    remaining.SetAttribute("ID", Convert.ToString(++ruleNumber));
+                }
+
                 doc.Save(belneBexFile);
 
                 return ruleRemoved;
