@@ -83,6 +83,31 @@ namespace Tests
             Assert.Equal(commits, Grid.EndEdit());
         }
 
+        /// <summary>
+        /// Types the values into the row's cells from the first field on, moving the current cell
+        /// from one to the next as Tab does.
+        /// </summary>
+        void Type(int row, params string[] values)
+        {
+            for (int i = 0; i < values.Length; i++)
+            {
+                Grid.CurrentCell = Grid.Rows[row].Cells[i + 1];
+                Grid.BeginEdit(true);
+                Grid.EditingControl.Text = values[i];
+            }
+        }
+
+        /// <summary>
+        /// A left click on the row's header, through the grid's own mouse handling.
+        /// </summary>
+        void ClickRowHeader(int row)
+        {
+            System.Drawing.Rectangle bounds = Grid.GetRowDisplayRectangle(row, false);
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, Grid.RowHeadersWidth / 2, bounds.Y + bounds.Height / 2, 0);
+            foreach (string raise in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                FormDriver.Call(Grid, raise, e);
+        }
+
         [Fact]
         public void J7_EditorShowsTheOpenedFile()
         {
@@ -131,28 +156,28 @@ namespace Tests
         }
 
         [Fact]
-        public void J10_AddedRuleIsSavedOnceAndReopens()
+        public void J10_AddedRulesAreSavedAndReopen()
         {
             string file = Orders();
             Open(file);
             Click("toolStripButtonAddRule");
             Assert.Equal("4,<Value>,,", Rows(Grid).Last());
-            Grid.EndEdit();
-            Grid.Rows[4].Cells["Customer"].Value = "Dan";
-            Grid.Rows[4].Cells["Quantity"].Value = "3";
-            Grid.Rows[4].Cells["Approved"].Value = "False";
+            Type(4, "Dan", "3", "False");
             Grid.CurrentCell = Grid.Rows[1].Cells[1];
             Click("toolStripButtonSaveRule");
             Assert.Equal("4:Dan,3,False", Rules(file).Last());
 
-            FormDriver again = new FormDriver().CloseMessageBox();
-            again.Run(() => Click("toolStripButtonSaveRule"));
-            Assert.Equal(new[] { "RuleID must be Unique, Cannot be Duplicate" }, again.MessageBoxes);
-            Assert.Equal(4, Rules(file).Length);
+            Click("toolStripButtonAddRule");
+            Type(5, "Zoe", "8", "True");
+            Grid.CurrentCell = Grid.Rows[1].Cells[1];
+            // No message box: one here would be the refusal of a rule still pending.
+            new FormDriver().Run(() => Click("toolStripButtonSaveRule"));
+            Assert.Equal(new[] { "4:Dan,3,False", "5:Zoe,8,True" }, Rules(file).Skip(3).ToArray());
+            Assert.Equal(new[] { "4,Dan,3,False", "5,Zoe,8,True" }, Rows(Grid).Skip(3).ToArray());
 
             frame.Close();
             Open(file);
-            Assert.Equal("4,Dan,3,False", Rows(Grid).Last());
+            Assert.Equal(new[] { "4,Dan,3,False", "5,Zoe,8,True" }, Rows(Grid).Skip(3).ToArray());
             Assert.Equal("int (Input):null", Grid.Rows[0].Cells["Quantity"].Value);
             OrderRule order = ElviNor.FrameworkLib.ValidationEngine<OrderRule>.Run(file, new OrderRule { Customer = "Dan", Quantity = 3, Approved = true });
             Assert.True(ElviNor.FrameworkLib.ValidationEngine<OrderRule>.IsRuleMatched);
@@ -160,40 +185,60 @@ namespace Tests
         }
 
         [Fact]
-        public void J11_RemoveRuleAfterConfirmation()
+        public void J10_TabPastTheAddedRuleIntoTheNewRowKeepsItsValues()
+        {
+            string file = Orders();
+            Open(file);
+            Click("toolStripButtonAddRule");
+            Type(4, "Dan", "3", "False");
+            Grid.CurrentCell = Grid.Rows[5].Cells[0];
+            Grid.CurrentCell = Grid.Rows[1].Cells[1];
+            new FormDriver().Run(() => Click("toolStripButtonSaveRule"));
+            Assert.Equal("4:Dan,3,False", Rules(file).Last());
+            Assert.Equal(new[] { "1,ACME,5,True", "2,Bob,7,False", "3,Eve,9,True", "4,Dan,3,False" }, Rows(Grid));
+        }
+
+        [Fact]
+        public void J11_RemoveRuleRenumbersTheFileAsTheGrid()
         {
             string file = Orders();
             Open(file);
             Grid.CurrentCell = Grid.Rows[2].Cells[1];
-            Grid.ClearSelection();
-            Grid.Rows[2].Selected = true;
+            ClickRowHeader(2);
             FormDriver driver = new FormDriver().CloseMessageBox();
             driver.Run(() => Click("toolStripButtonDelRule"));
             Assert.Equal(new[] { "Are you sure you want to Remove the selected Rule/s?" }, driver.MessageBoxes);
-            Assert.Equal(new[] { "1:ACME,5,True", "3:Eve,9,True" }, Rules(file));
+            Assert.Equal(new[] { "1:ACME,5,True", "2:Eve,9,True" }, Rules(file));
             Assert.Equal(new[] { "1,ACME,5,True", "2,Eve,9,True" }, Rows(Grid));
+
+            Edit(2, "Quantity", "11", true);
+            Grid.CurrentCell = Grid.Rows[1].Cells[1];
+            Click("toolStripButtonSaveRule");
+            Assert.Equal(new[] { "1:ACME,5,True", "2:Eve,11,True" }, Rules(file));
         }
 
         [Fact]
-        public void J12_OrConditionIsInsertedAndSaved()
+        public void J12_OrConditionAfterAClickedRowHeaderIsSaved()
         {
             string file = Orders();
             Open(file);
-            FormDriver.Call(panel, "dgvRulesetManagement_RowHeaderMouseClick", Grid, new DataGridViewCellMouseEventArgs(-1, 1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
-            FormDriver.Call(panel, "lblLnkAddOrCondition_Click", panel, EventArgs.Empty);
+            Label addOr = FormDriver.Field<Label>(panel, "lblLnkAddOrCondition");
+            ClickRowHeader(0);
+            Assert.False(addOr.Enabled);
+            ClickRowHeader(1);
+            Assert.True(addOr.Enabled);
+            FormDriver.Call(addOr, "OnClick", EventArgs.Empty);
             Assert.Equal("OR", Grid.Rows[2].HeaderCell.Value);
             Assert.Equal(new[] { "1", "2", "3", "4" }, Grid.Rows.Cast<DataGridViewRow>().Skip(1).Take(4).Select(r => Convert.ToString(r.Cells[0].Value)).ToArray());
-            Grid.CurrentCell = Grid.Rows[2].Cells[1];
-            Grid.Rows[2].Cells["Customer"].Value = "ACME";
-            Grid.Rows[2].Cells["Quantity"].Value = "6";
-            Grid.Rows[2].Cells["Approved"].Value = "True";
+            Type(2, "ACME", "6", "True");
             Grid.CurrentCell = Grid.Rows[1].Cells[1];
             Click("toolStripButtonSaveRule");
             Assert.Equal(new[] { "1:ACME,5,True", "2:Bob,7,False", "3:Eve,9,True", "4:ACME,6,True" }, Rules(file));
+            Assert.Equal(new[] { "1,ACME,5,True", "2,Bob,7,False", "3,Eve,9,True", "4,ACME,6,True" }, Rows(Grid));
         }
 
         [Fact]
-        public void J13_ContextMenuCopyPasteAndRemoveRow()
+        public void J13_CopyRulePasteAndRemoveRow()
         {
             string file = Orders();
             Open(file);
@@ -208,21 +253,19 @@ namespace Tests
             Grid.ClearSelection();
             foreach (DataGridViewCell cell in Grid.Rows[1].Cells)
                 cell.Selected = true;
-            choose("Copy");
-            Grid.CurrentCell = Grid.Rows[3].Cells[1];
-            Grid.ClearSelection();
-            Grid.Rows[3].Selected = true;
+            Clipboard.Clear();
+            Click("toolStripButtonCopy");
+            Assert.Equal("1\tACME\t5\tTrue", Clipboard.GetText().TrimEnd());
+            ClickRowHeader(3);
             choose("Paste");
             Assert.Equal("3,ACME,5,True", Rows(Grid)[2]);
             Click("toolStripButtonSaveRule");
             Assert.Equal("3:ACME,5,True", Rules(file)[2]);
 
-            Grid.CurrentCell = Grid.Rows[2].Cells[1];
-            Grid.ClearSelection();
-            Grid.Rows[2].Selected = true;
+            ClickRowHeader(2);
             FormDriver driver = new FormDriver().CloseMessageBox();
             driver.Run(() => choose("Remove Row"));
-            Assert.Equal(new[] { "1:ACME,5,True", "3:ACME,5,True" }, Rules(file));
+            Assert.Equal(new[] { "1:ACME,5,True", "2:ACME,5,True" }, Rules(file));
         }
     }
 }

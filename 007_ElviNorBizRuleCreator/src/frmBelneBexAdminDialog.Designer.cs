@@ -262,6 +262,7 @@ namespace ElviNor.BizRuleCreator
             this.toolStripButtonCopy.Size = new System.Drawing.Size(81, 22);
             this.toolStripButtonCopy.Text = "Copy Rule";
             this.toolStripButtonCopy.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.toolStripButtonCopy.Click += new System.EventHandler(this.ShortcutMenuClickCopy);
             // 
             // frmBelneBexAdminDialog
             // 

@@ -389,12 +389,9 @@ namespace ElviNor.BizRuleCreator
                 string KeyFieldNewValue = string.Empty;
                 string KeyFieldCompleteDef = string.Empty;
 
-                    // At most one entry is stored per NewRuleID. Leaving the same new row again
-                    // adds nothing, and later edits to that row are not captured here.
-                    if (objRuleXFieldList.ContainsKey(this.NewRuleID))
-                    {
-                        return;
-                    }
+                    // One entry is stored per NewRuleID. Leaving the same new row again (Mono's
+                    // grid raises RowLeave on every cell move) replaces what was captured.
+                    objRuleXFieldList.Remove(this.NewRuleID);
 
                     foreach (DataGridViewColumn item in dgvRulesetManagement.Columns)
                     {
@@ -467,8 +464,7 @@ namespace ElviNor.BizRuleCreator
         {
             try
             {
-                // The rows are removed from the file before renumbering, so the file keeps the old
-                // IDs while the grid shows the new sequence.
+                // The file renumbers its remaining rules on removal, as the grid does here.
                 RemoveBelneBexRow(this.BelneBexFile);
                 ReCalculateRuleIDSequence();
             }
@@ -805,7 +801,13 @@ namespace ElviNor.BizRuleCreator
             }
             else
             {
-                
+                // Mono's grid raises no RowHeaderMouseClick, so a left click on a row header is
+                // handed on from here.
+                DataGridView.HitTestInfo hit = dgvRulesetManagement.HitTest(e.X, e.Y);
+                if (e.Button == MouseButtons.Left && hit.Type == DataGridViewHitTestType.RowHeader)
+                {
+                    dgvRulesetManagement_RowHeaderMouseClick(sender, new DataGridViewCellMouseEventArgs(-1, hit.RowIndex, e.X, e.Y, e));
+                }
             }
         }
 
@@ -820,8 +822,9 @@ namespace ElviNor.BizRuleCreator
         {
             try
             {
-                // When the new row is left, its values are captured into the pending-add list.
-                if (NewAddedRowIndex == e.RowIndex)
+                // When the new row is left, its values are captured into the pending-add list;
+                // the grid's blank new row, passed through after it, holds none.
+                if (NewAddedRowIndex == e.RowIndex && !dgvRulesetManagement.Rows[e.RowIndex].IsNewRow)
                 {
                     SetRuleXFieldList(NewAddedRowIndex);
                 }
@@ -941,6 +944,12 @@ namespace ElviNor.BizRuleCreator
 
                 XMLRecordGenerator objXmlRecord = new XMLRecordGenerator();
                 objXmlRecord.GenerateNewBelneBexData(belneBexFileName, NewRuleXFieldValueList);
+
+                // The pending additions are written: none is left, and the grid shows the file.
+                objRuleXFieldList.Clear();
+                NewAddedRowIndex = -1;
+                newRowNeeded = false;
+                RefreshBelneBexGrid(belneBexFileName);
             }
             catch (Exception ex)
             { 
