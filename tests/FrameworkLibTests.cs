@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using ElviNor.FrameworkLib;
@@ -24,6 +25,9 @@ namespace Tests
         [Direction(false)] public string Customer { get; set; }
         [Direction(true)] public string Total { get; set; }
         [Direction(true)] public bool Approved { get; set; }
+        [Direction(false)] public List<object> Sizes { get; set; }
+        [Direction(true)] public List<object> Tags { get; set; }
+        [Direction(true)] public int Units { get; set; }
     }
 
     public class FrameworkLibTests
@@ -48,6 +52,42 @@ namespace Tests
             Shipment none = ExcelReading.ValidationEngine<Shipment>.Run(file, new Shipment { Region = "East", Carrier = "Own" });
             Assert.Equal("Own", none.Carrier);
             Assert.False(none.Express);
+        }
+
+        [Fact]
+        public void J14_ARuleLeavingOutAnInputComparesItAsUnset()
+        {
+            string file = RuleFile.Write(Dir, "unset",
+                new[] { "Region=North:string:Input", "Carrier=Fast:string:Output" },
+                new[] { "Carrier=Any:string:Output" },
+                new[] { "Region=South:string:Input", "Carrier=Slow:string:Output" });
+            Assert.Equal("Any", ExcelReading.ValidationEngine<Shipment>.Run(file, new Shipment()).Carrier);
+            Assert.Equal("Own", ExcelReading.ValidationEngine<Shipment>.Run(file, new Shipment { Region = "East", Carrier = "Own" }).Carrier);
+
+            // The wrapper compares the objects it wraps.
+            Assert.True(new ExcelReading.ValidationAttributes<Shipment>(new Shipment { Region = "South" })
+                .Equals(new ExcelReading.ValidationAttributes<Shipment>(new Shipment { Region = "South", Carrier = "Fast" })));
+            Assert.False(new ExcelReading.ValidationAttributes<Shipment>(new Shipment { Region = "South" })
+                .Equals(new ExcelReading.ValidationAttributes<Shipment>(new Shipment { Region = "North" })));
+        }
+
+        [Fact]
+        public void J15_EqualsAmpersandListsAndDerivedNumbersWithoutDerivedAttribute()
+        {
+            string file = RuleFile.Write(Dir, "forms",
+                new[] { "Quantity== 7:string:Input", "Total=seven:string:Output" },
+                new[] { "Customer=Smith & Sons:string:Input", "Total=smith:string:Output" },
+                new[] { "Customer=Dan:string:Input", "A=4:string:Input", "Units=#A#*2:int:Output:derived" },
+                new[] { "Sizes=2.5:List<Object>:Input", "Tags=red:List<Object>:Output", "Total=sized:string:Output" });
+            File.WriteAllText(file, File.ReadAllText(file).Replace(" derived=\"false\"", ""));
+
+            Func<Order, Order> run = order => ElviNor.FrameworkLib.ValidationEngine<Order>.Run(file, order);
+            Assert.Equal("seven", run(new Order { Quantity = "7" }).Total);
+            Assert.Equal("smith", run(new Order { Customer = "Smith & Sons" }).Total);
+            Assert.Equal(8, run(new Order { Customer = "Dan" }).Units);
+            Order sized = run(new Order { Sizes = new List<object> { 3.0, 2.5 } });
+            Assert.Equal("sized", sized.Total);
+            Assert.Equal(new List<object> { "red" }, sized.Tags);
         }
 
         [Fact]

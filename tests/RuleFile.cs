@@ -28,7 +28,7 @@ namespace Tests
                     int eq = item.IndexOf('=');
                     string[] parts = item.Substring(eq + 1).Split(':');
                     sb.AppendFormat("<data key=\"{0}\" operator=\"EQUALS\" value=\"{1}\" datatype=\"{2}\" direction=\"{3}\" derived=\"{4}\" allownull=\"true\"/>",
-                        item.Substring(0, eq), System.Security.SecurityElement.Escape(parts[0]), parts[1], parts[2], parts.Length > 3 ? "true" : "false");
+                        item.Substring(0, eq), System.Security.SecurityElement.Escape(parts[0]), System.Security.SecurityElement.Escape(parts[1]), parts[2], parts.Length > 3 ? "true" : "false");
                 }
                 sb.Append("</Rule>");
             }

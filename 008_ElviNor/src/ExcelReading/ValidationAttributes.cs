@@ -38,12 +38,15 @@ namespace ExcelReading
             {
                 return false;
             }
-            T item = (T)obj;
+            // Two wrappers compare the objects they wrap; a T compares itself.
+            bool wrapped = !(obj is T);
+            T item = wrapped ? ((ValidationAttributes<T>)obj)._sourceObj : (T)obj;
+            object source = wrapped ? (object)this._sourceObj : this;
             Type type = typeof(T);
             PropertyInfo[] p = type.GetProperties();
             // Only public instance properties of the compared object are scanned, and only those
             // carrying a DirectionAttribute are compared.
-            PropertyInfo[] originalClassPro = obj.GetType().GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
+            PropertyInfo[] originalClassPro = item.GetType().GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
             bool returnValue = false;
             foreach (PropertyInfo pi in originalClassPro)
             {
@@ -62,9 +65,9 @@ namespace ExcelReading
                             {
                                 if ((Convert.ToString(pi.Name).Equals(Convert.ToString(pis.Name))))
                                 {
-                                    // A null value in the compared object's property throws here
-                                    // rather than counting as a mismatch.
-                                    if (pi.GetValue(obj, null).Equals(pis.GetValue(this, null)))
+                                    // Two null values count as equal, and a null against a value
+                                    // as a mismatch.
+                                    if (object.Equals(pi.GetValue(item, null), pis.GetValue(source, null)))
                                     {
                                         returnValue = true;
                                     }
@@ -93,9 +96,20 @@ namespace ExcelReading
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // Uses reference identity while Equals compares values, so equal objects can hash
-            // differently and should not be used as dictionary keys.
-            return base.GetHashCode();
+            // Combines the values of the input properties that Equals compares, so equal objects
+            // hash alike.
+            int hash = 0;
+            foreach (PropertyInfo pi in GetType().GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+            {
+                foreach (DirectionAttribute attribute in pi.GetCustomAttributes(typeof(DirectionAttribute), true))
+                {
+                    if (!attribute.Output)
+                    {
+                        hash = hash * 31 + Convert.ToString(pi.GetValue(this, null)).GetHashCode();
+                    }
+                }
+            }
+            return hash;
         }
     }
     /// <summary>

@@ -78,8 +78,8 @@ namespace ExcelReading
                 string direction = string.Empty;
                 string lav = string.Empty;
                 int i = 0;
-                // One object is reused for every rule, so a property set by an earlier rule that
-                // the current rule does not mention keeps its old value during comparison.
+                // The object the rule's values are written into; it is made afresh after a rule
+                // that does not match, so a property the next rule leaves out stays unset.
                 T outPutData = new T();
 
                 Type type = paramObj.GetType();
@@ -132,9 +132,8 @@ namespace ExcelReading
                                         {
                                             p2.SetValue(outPutData, value.ToString(), null);
                                             // The value and its type are stored together, for
-                                            // example "12.5|DOUBLE", and split again on '|' when
-                                            // written back, so a string value containing '|' is
-                                            // cut short.
+                                            // example "12.5|DOUBLE", and split again at the last
+                                            // '|' when written back.
                                             lav = value.ToString() + "|" + dataType;
                                             // Only output values are kept here, for copying onto
                                             // the caller's object once a rule matches.
@@ -210,15 +209,14 @@ namespace ExcelReading
                         // properties.
                         if (Convert.ToBoolean(paramObj.Equals(outPutData)))
                         {
-                            // Tests only the datatype of the rule's last element, so a rule ending
-                            // in an unknown type stops without writing any outputs.
-                            if ((Convert.ToString(dataType)).ToUpper().Equals("BOOLEAN") || (Convert.ToString(dataType)).ToUpper().Equals("STRING")
-                                || (Convert.ToString(dataType)).ToUpper().Equals("DOUBLE") || (Convert.ToString(dataType)).ToUpper().Equals("INT") || (Convert.ToString(dataType)).ToUpper().Equals("DATETIME"))
+                            // Each output carries its own datatype, so the outputs are written
+                            // whatever the type of the rule's last element.
+                            if (output.Count > 0)
                             {
                                 foreach (KeyValuePair<string, string> item in output)
                                 {
                                     string s = item.Value.ToString();
-                                    var lavS = s.Split('|');
+                                    var lavS = new[] { s.Substring(0, s.LastIndexOf('|')), s.Substring(s.LastIndexOf('|') + 1) };
                                     foreach (PropertyInfo p3 in p)
                                     {
                                         if ((Convert.ToString(p3.Name).Equals(Convert.ToString(item.Key))))
@@ -261,6 +259,7 @@ namespace ExcelReading
                             // leak into a later rule.
                             output.Clear();
                             customProperties.Clear();
+                            outPutData = new T();
                         }
                     }
                     i = i + 1;

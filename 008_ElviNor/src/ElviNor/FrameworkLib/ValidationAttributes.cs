@@ -70,16 +70,15 @@ namespace ElviNor.FrameworkLib
                                 if (info.GetValue(obj, null) != null)
                                 {
                                     // validation limit attributes
-                                    if (info.GetValue(obj, null).ToString().Trim().ToUpper().StartsWith(">") || info.GetValue(obj, null).ToString().Trim().ToUpper().StartsWith("<") || info.GetValue(obj, null).ToString().Trim().ToUpper().StartsWith(">=") || info.GetValue(obj, null).ToString().Trim().ToUpper().StartsWith("<=") || info.GetValue(obj, null).ToString().Trim().ToUpper().StartsWith("=") || info.GetValue(obj, null).ToString().Trim().ToUpper().StartsWith("!") || info.GetValue(obj, null).ToString().Trim().ToUpper().Contains("&"))
+                                    if (info.GetValue(obj, null).ToString().Trim().ToUpper().StartsWith(">") || info.GetValue(obj, null).ToString().Trim().ToUpper().StartsWith("<") || info.GetValue(obj, null).ToString().Trim().ToUpper().StartsWith(">=") || info.GetValue(obj, null).ToString().Trim().ToUpper().StartsWith("<=") || info.GetValue(obj, null).ToString().Trim().ToUpper().StartsWith("=") || info.GetValue(obj, null).ToString().Trim().ToUpper().StartsWith("!") || System.Text.RegularExpressions.Regex.IsMatch(info.GetValue(obj, null).ToString(), @"^\s*-?\d+\s*&\s*-?\d+\s*$"))
                                     {
                                         // Validate limits
                                         string strInputVal = string.Empty;
                                         string strDefinedVal = string.Empty;
                                         string strTemp = string.Empty;
                                         // This object's value is what gets tested, and the rule
-                                        // text comes from obj. A null value here throws, so this
-                                        // property must be set whenever obj holds a rule for it.
-                                        strTemp = dInfo.GetValue(this, null).ToString();
+                                        // text comes from obj. A null value reads as empty.
+                                        strTemp = Convert.ToString(dInfo.GetValue(this, null));
                                         strInputVal = info.GetValue(obj, null).ToString();
 
                                         // ">=" is tested before ">" and "<=" before "<". In the
@@ -182,10 +181,10 @@ namespace ElviNor.FrameworkLib
                                             .Contains("&"))
                                         {
                                             // This is an open range with both ends excluded, so "1
-                                            // & 10" accepts 2 to 9. Only the first two parts are
-                                            // read, and a missing or empty part throws. The "&"
-                                            // branch is tested last, so a rule such as ">1&10"
-                                            // goes to the ">" branch instead.
+                                            // & 10" accepts 2 to 9. Only two whole numbers joined by
+                                            // "&" form a range; other text with "&" is compared as
+                                            // it is. The "&" branch is tested last, so a rule such
+                                            // as ">1&10" goes to the ">" branch instead.
                                             string[] strArrInput = strInputVal.Split('&');
                                             int iLimit1 = Convert.ToInt32(strArrInput[0].Trim());
                                             int iLimit2 = Convert.ToInt32(strArrInput[1].Trim());
@@ -204,10 +203,20 @@ namespace ElviNor.FrameworkLib
                                         }
                                         else
                                         {
-                                            // Only a value starting with "=" reaches here, and it
-                                            // always ends the check as unequal.
-                                            retVal = false;
-                                            return retVal;
+                                            // Only a value starting with "=" reaches here.
+                                            strDefinedVal = strInputVal.Substring(1).Trim();
+                                            if (!string.IsNullOrEmpty(strTemp))
+                                            {
+                                                if (Convert.ToInt32(strTemp) == Convert.ToInt32(strDefinedVal))
+                                                {
+                                                    retVal = true;
+                                                }
+                                                else
+                                                {
+                                                    retVal = false;
+                                                    return retVal;
+                                                }
+                                            }
                                         }
                                     }
                                     else
@@ -292,14 +301,12 @@ namespace ElviNor.FrameworkLib
         }
 
         /// <summary>
-        /// True for anything int.TryParse or double.TryParse accepts under the current culture, so
-        /// "2.5" counts as numeric here.
+        /// True for whole numbers that int.TryParse accepts; "2.5" is left to IsDouble.
         /// </summary>
         private bool IsNumeric(string strVal)
         {
             int iTestVal = 0;
-            double dTestVal = 0;
-            if (int.TryParse(strVal, out iTestVal) || double.TryParse(strVal, out dTestVal))
+            if (int.TryParse(strVal, out iTestVal))
                 return true;
             else
                 return false;

@@ -96,8 +96,8 @@ namespace ElviNor.FrameworkLib
                 string ruleKey = string.Empty, ruleValue = string.Empty, operators = string.Empty;
                 string datatype = string.Empty, direction = string.Empty, derived = string.Empty;
 
-                // The object that each rule's input values are written into; it is never reset
-                // between rules, so values from an earlier unmatched rule stay on it.
+                // The object that each rule's input values are written into; it is made afresh
+                // after a rule that does not match, so a property the next rule leaves out is unset.
                 T returnObject = new T();
 
                 // Property names and values of the caller's object are captured once, before any
@@ -125,6 +125,11 @@ namespace ElviNor.FrameworkLib
                             datatype = nodes.Current.GetAttribute("datatype", string.Empty);                            
                             direction = nodes.Current.GetAttribute("direction", string.Empty);
                             derived = nodes.Current.GetAttribute("derived", string.Empty);
+                            // An element without the derived attribute is not derived.
+                            if (string.IsNullOrEmpty(derived))
+                            {
+                                derived = bool.FalseString;
+                            }
 
                             // A key repeated within one rule throws ArgumentException from
                             // Dictionary.Add.
@@ -174,8 +179,7 @@ namespace ElviNor.FrameworkLib
                                                     strBuild.Replace("#" + dic.Key + "#", dic.Value);
                                                 }
                                                 // Entries are stored as "value|datatype" and split
-                                                // on '|' later, so a value that contains '|' loses
-                                                // its tail.
+                                                // at the last '|' later.
                                                 ruleOutputAttributes.Add(p3.Name, 
                                                     Convert.ToString(ValidationEngine<T>.EvaluateExpression(strBuild.ToString())) 
                                                                 + "|" + datatype);
@@ -214,7 +218,6 @@ namespace ElviNor.FrameworkLib
                                         }
                                         else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
                                         {
-                                            p3.SetValue(returnObject, Convert.ToDouble(ruleValue), null);
                                             if (Convert.ToBoolean(derived))
                                             {
                                                 StringBuilder strBuild = new StringBuilder();
@@ -223,13 +226,13 @@ namespace ElviNor.FrameworkLib
                                                 {
                                                     strBuild.Replace("#" + dic.Key + "#", dic.Value);
                                                 }
-                                                // For DOUBLE and INT the substituted text is stored
-                                                // without being evaluated, so applying it later
-                                                // fails unless it is already a plain number.
-                                                ruleOutputAttributes.Add(p3.Name, strBuild.ToString() + "|" + datatype);
+                                                // For DOUBLE and INT the substituted text is evaluated
+                                                // as for STRING; the raw text is no number to set.
+                                                ruleOutputAttributes.Add(p3.Name, ValidationEngine<T>.EvaluateExpression(strBuild.ToString()) + "|" + datatype);
                                             }
                                             else
                                             {
+                                                p3.SetValue(returnObject, Convert.ToDouble(ruleValue), null);
                                                 ruleOutputAttributes.Add(p3.Name, ruleValue.ToString() + "|" + datatype);
                                             }
                                         }
@@ -243,7 +246,6 @@ namespace ElviNor.FrameworkLib
                                         }
                                         else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
                                         {
-                                            p3.SetValue(returnObject, Convert.ToInt32(ruleValue), null);
                                             if (Convert.ToBoolean(derived))
                                             {
                                                 StringBuilder strBuild = new StringBuilder();
@@ -252,10 +254,11 @@ namespace ElviNor.FrameworkLib
                                                 {
                                                     strBuild.Replace("#" + dic.Key + "#", dic.Value);
                                                 }
-                                                ruleOutputAttributes.Add(p3.Name, strBuild.ToString() + "|" + datatype);
+                                                ruleOutputAttributes.Add(p3.Name, ValidationEngine<T>.EvaluateExpression(strBuild.ToString()) + "|" + datatype);
                                             }
                                             else
                                             {
+                                                p3.SetValue(returnObject, Convert.ToInt32(ruleValue), null);
                                                 ruleOutputAttributes.Add(p3.Name, ruleValue.ToString() + "|" + datatype);
                                             }
                                         }
@@ -287,11 +290,9 @@ namespace ElviNor.FrameworkLib
                                         }
                                         else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
                                         {
-                                            p3.SetValue(returnObject, Convert.ToString(ruleValue), null);
-                                            // Concatenating a List gives its type name, not its
-                                            // contents, and that text is what gets written back
-                                            // later.
-                                            ruleOutputAttributes.Add(p3.Name, items + "|" + datatype);
+                                            p3.SetValue(returnObject, items, null);
+                                            // The value is written back later as a list of it.
+                                            ruleOutputAttributes.Add(p3.Name, ruleValue + "|" + datatype);
                                         }
                                     }
                                 }
@@ -308,19 +309,15 @@ namespace ElviNor.FrameworkLib
                         // would ever match.
                         if (Convert.ToBoolean(paramObj.Equals(returnObject)))
                         {
-                            // Handle only datatypes that we can compare
-                            if (Convert.ToString(datatype).ToUpper().Equals("BOOLEAN")
-                                || Convert.ToString(datatype).ToUpper().Equals("STRING")
-                                || Convert.ToString(datatype).ToUpper().Equals("DOUBLE")
-                                || Convert.ToString(datatype).ToUpper().Equals("INT")
-                                || Convert.ToString(datatype).ToUpper().Equals("DATETIME")
-                                || Convert.ToString(datatype).ToUpper().Equals("LIST<OBJECT>"))
+                            // Each output carries its own datatype, so the outputs are written
+                            // whatever the type of the rule's last element.
+                            if (ruleOutputAttributes.Count > 0)
                             {
 
                                 foreach (KeyValuePair<string, string> d in ruleOutputAttributes)
                                 {
                                     // Index 0 holds the value and index 1 holds the datatype.
-                                    List<string> outputDict = d.Value.ToString().Split('|').ToList();
+                                    List<string> outputDict = new List<string> { d.Value.Substring(0, d.Value.LastIndexOf('|')), d.Value.Substring(d.Value.LastIndexOf('|') + 1) };
                                     foreach (PropertyInfo p in p1)
                                     {
                                         if (Convert.ToString(p.Name).Equals(Convert.ToString(d.Key)))
@@ -347,7 +344,7 @@ namespace ElviNor.FrameworkLib
                                             }
                                             else if (Convert.ToString(outputDict[1]).ToUpper().Equals("LIST<OBJECT>"))
                                             {
-                                                p.SetValue(paramObj, outputDict[0].ToString(), null);
+                                                p.SetValue(paramObj, new List<Object> { outputDict[0] }, null);
                                             }
                                         }
                                     }
@@ -366,6 +363,7 @@ namespace ElviNor.FrameworkLib
                             ruleOutputAttributes.Clear();
                             ruleAttributes.Clear();
                             ruleHelperDictionary.Clear();
+                            returnObject = new T();
                         }
                     }
                     iRuleCnt++;
