@@ -18,6 +18,12 @@ namespace Tests
 
             RuleFile.Write(dir, "Param1", (string.Format(Inputs, "RET2") + ",IsRequired=False:boolean:Output,Count=3:double:Output").Split(','));
             Assert.Contains("Final output value is True and 0", Consoles.Run(Consoles.Bin("ExcelReading.exe"), dir));
+
+            // A rule that leaves CAPCount out does not match on the value an earlier rule set.
+            RuleFile.Write(dir, "Param1",
+                (string.Format(Inputs, "RET2") + ",IsRequired=False:boolean:Output,Count=3:double:Output").Split(','),
+                (string.Format(Inputs, "RET1").Replace(",CAPCount==6:string:Input", "") + ",Count=12:double:Output").Split(','));
+            Assert.Contains("Final output value is True and 0", Consoles.Run(Consoles.Bin("ExcelReading.exe"), dir));
         }
 
         [Fact]

@@ -271,37 +271,17 @@ namespace ExcelReading
                     {
                         Console.WriteLine("Matched...");
 
-                        // dataType still holds the attribute of the last child of the matched
-                        // rule, not of each output field, so every pending output is converted
-                        // with that one type. For example, if the last child is boolean, a string
-                        // output such as "High" makes Convert.ToBoolean throw a FormatException.
-                        if (Convert.ToString(dataType).Equals("boolean"))
+                        // Each pending output is converted to the type of its own property, the
+                        // one its datatype was set with on objXML above.
+                        foreach (KeyValuePair<string, string> pairOutput in dicOutputObj)
                         {
-                            foreach (KeyValuePair<string, string> pairOutput in dicOutputObj)
+                            foreach (var propertyInfo in properties)
                             {
-                                foreach (var propertyInfo in properties)
+                                if (Convert.ToString(propertyInfo.Name).Equals(Convert.ToString(pairOutput.Key)))
                                 {
-                                    if (Convert.ToString(propertyInfo.Name).Equals(Convert.ToString(pairOutput.Key)))
-                                    {
-                                        propertyInfo.SetValue(paramObj, Convert.ToBoolean(pairOutput.Value), null);        
-                                    }
+                                    propertyInfo.SetValue(paramObj, Convert.ChangeType(pairOutput.Value, propertyInfo.PropertyType), null);
                                 }
                             }
-                        }
-                        else if (Convert.ToString(dataType).Equals("string"))
-                        {
-                            foreach (KeyValuePair<string, string> pairOutput in dicOutputObj)
-                            {
-                                foreach (var propertyInfo in properties)
-                                {
-                                    if (Convert.ToString(propertyInfo.Name).Equals(Convert.ToString(pairOutput.Key)))
-                                    {
-                                        propertyInfo.SetValue(paramObj, Convert.ToString(pairOutput.Value), null);    
-                                    }
-                                }
-                            }
-                            
-                            
                         }
 
                         // Stops after the first match. Later rules are never read, and objXML
@@ -314,12 +294,12 @@ namespace ExcelReading
                         Console.WriteLine("Not Matched...");
 
                         // Pending outputs from a rule that did not match are dropped, so they are
-                        // never copied onto the record. Input values already written to objXML are
-                        // not reset, so a later rule that leaves a property out is compared
-                        // against the value left by an earlier rule.
+                        // never copied onto the record, and objXML is made afresh, so a later rule
+                        // that leaves a property out is not compared against an earlier rule's value.
                         dicOutputObj.Clear();
 
                         dicRuleObj.Clear();
+                        objXML = new T();
                     }
                     #endregion
                 }
@@ -340,6 +320,8 @@ namespace ExcelReading
 
 
             Parameter objXML = new Parameter();
+            // Outputs of the rule being read, copied onto paramObj only when the rule matches.
+            Dictionary<string, object> dicOutputObj = new Dictionary<string, object>();
 
             Type typeFromHandle = paramObj.GetType();
             System.Reflection.PropertyInfo[] properties = typeFromHandle.GetProperties();
@@ -401,15 +383,9 @@ namespace ExcelReading
                                     {
                                         propertyInfo.SetValue(objXML, value.ToString(), null);
 
-                                        // Copies the output straight onto the caller's object
-                                        // before the rule's inputs are compared.
-                                        foreach (var property in properties)
-                                        {
-                                            if (Convert.ToString(property.Name).Equals(Convert.ToString(nodes.Current.Name)))
-                                            {
-                                                property.SetValue(paramObj, value.ToString(), null);
-                                            }
-                                        }
+                                        // Kept for the caller's object until the rule's inputs
+                                        // are compared.
+                                        dicOutputObj.Add(propertyInfo.Name, value.ToString());
                                         Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value.ToString());
                                     }
                                 }
@@ -425,13 +401,7 @@ namespace ExcelReading
                                     {
                                         propertyInfo.SetValue(objXML, Convert.ToBoolean(value), null);
 
-                                        foreach (var property in properties)
-                                        {
-                                            if (Convert.ToString(property.Name).Equals(Convert.ToString(nodes.Current.Name)))
-                                            {
-                                                property.SetValue(paramObj, Convert.ToBoolean(value), null);
-                                            }
-                                        }
+                                        dicOutputObj.Add(propertyInfo.Name, Convert.ToBoolean(value));
 
                                         Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value.ToString());
                                     }
@@ -444,12 +414,21 @@ namespace ExcelReading
                     while (nodes.Current.MoveToNext());
 
                     #region Check whether the value in the XML and Parameter Object are same
-                    // Unlike ValidateRule, outputs here have already been written onto paramObj
-                    // during the scan. A rule that fails the comparison can still leave its output
-                    // values on the record.
+                    // As in ValidateRule, outputs reach paramObj only from the rule that matches.
                     if (Convert.ToBoolean(((Parameter)paramObj).Compare((Parameter)paramObj, objXML)))
                     {
                         Console.WriteLine("Matched...");
+
+                        foreach (KeyValuePair<string, object> pairOutput in dicOutputObj)
+                        {
+                            foreach (var property in properties)
+                            {
+                                if (Convert.ToString(property.Name).Equals(pairOutput.Key))
+                                {
+                                    property.SetValue(paramObj, pairOutput.Value, null);
+                                }
+                            }
+                        }
 
                         break;
 
@@ -459,6 +438,8 @@ namespace ExcelReading
                         Console.WriteLine("Not Matched...");
 
                         dicRuleObj.Clear();
+                        dicOutputObj.Clear();
+                        objXML = new Parameter();
                     }
                     #endregion
                 }
@@ -500,10 +481,9 @@ namespace ExcelReading
             FileStream fileStream = null;
             FileInfo fileInformation = new FileInfo(fileName);
 
-            // FileAccess.ReadWrite fails on read-only files even though the file is only read.
-            // FileShare.Delete lets other processes delete the file while it is open, but they
-            // cannot read or write it.
-            fileStream = fileInformation.Open(FileMode.Open, FileAccess.ReadWrite, FileShare.Delete);
+            // The file is only read. FileShare.Delete lets other processes delete the file while
+            // it is open, but they cannot read or write it.
+            fileStream = fileInformation.Open(FileMode.Open, FileAccess.Read, FileShare.Delete);
 
             Byte[] fileBuffer = new Byte[fileStream.Length];
 
@@ -511,9 +491,9 @@ namespace ExcelReading
             fileStream.Read(fileBuffer, 0, fileBuffer.Length);
             fileStream.Close();
 
-            // Decodes as UTF-8 whatever encoding the XML declares, and Trim removes whitespace
-            // before the root. A byte-order mark, if present, is kept by GetString.
-            string input = System.Text.Encoding.UTF8.GetString(fileBuffer).Trim();
+            // Decodes as UTF-8 unless a byte-order mark names another encoding, and drops the
+            // mark; Trim removes whitespace before the root.
+            string input = new StreamReader(new MemoryStream(fileBuffer), System.Text.Encoding.UTF8).ReadToEnd().Trim();
 
             XmlDocument doc = new XmlDocument();
             // With a null resolver, external DTDs and entities are not fetched, both during the

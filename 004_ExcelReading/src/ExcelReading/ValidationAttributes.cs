@@ -89,9 +89,20 @@ namespace ExcelReading
 
         public override int GetHashCode()
         {
-            // The hash is based on identity, so objects that are equal can hash differently. That
-            // makes them unreliable as dictionary keys.
-            return base.GetHashCode();
+            // The hash combines the values of the input properties that Equals compares, so equal
+            // objects hash alike.
+            int hash = 0;
+            foreach (PropertyInfo prop in GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
+            {
+                foreach (DirectionAttribute direAttr in prop.GetCustomAttributes(typeof(DirectionAttribute), true))
+                {
+                    if (!direAttr.Output)
+                    {
+                        hash = hash * 31 + Convert.ToString(prop.GetValue(this, null)).GetHashCode();
+                    }
+                }
+            }
+            return hash;
         }
        
     }

@@ -51,8 +51,8 @@ namespace ExcelReading
                 string direction = string.Empty;
                 int itemCount = 0;
 
-                // One instance serves every rule and is never reset, so a property that a later
-                // rule leaves out keeps the previous rule's value.
+                // The instance the rule's values are written into; it is made afresh after a rule
+                // that does not match, so a property that a later rule leaves out stays unset.
                 T objXML = new T();
                 Type myType = paramObj.GetType();
                
@@ -212,24 +212,15 @@ namespace ExcelReading
                         {
                             Console.WriteLine("Matched...");
 
-                            // inputDataType holds the datatype of the rule's last child only. If
-                            // that datatype is not one of the five known ones, the outputs are not
-                            // copied even though the rule matched.
-                            if (Convert.ToString(inputDataType).ToUpper().Equals("BOOLEAN") ||
-
-                                Convert.ToString(inputDataType).ToUpper().Equals("STRING") ||
-
-                                Convert.ToString(inputDataType).ToUpper().Equals("DOUBLE") || 
-
-                                Convert.ToString(inputDataType).ToUpper().Equals("INT") ||
-
-                                Convert.ToString(inputDataType).ToUpper().Equals("DATETIME"))
+                            // Each output carries its own datatype, so the outputs are copied
+                            // whatever the datatype of the rule's last child.
+                            if (outputExpVal.Count > 0)
                             {
                                 foreach (KeyValuePair<string, string> kvp in outputExpVal)
                                 {
-                                    // itemArray[0] is the value and itemArray[1] the datatype. A
-                                    // value that itself contains '|' would shift these positions.
-                                    string[] itemArray = kvp.Value.ToString().Split('|');
+                                    // itemArray[0] is the value and itemArray[1] the datatype, split
+                                    // at the last '|'.
+                                    string[] itemArray = new[] { kvp.Value.Substring(0, kvp.Value.LastIndexOf('|')), kvp.Value.Substring(kvp.Value.LastIndexOf('|') + 1) };
 
                                     foreach (PropertyInfo propObjItem in props)
                                     {
@@ -286,6 +277,7 @@ namespace ExcelReading
                             // On a mismatch, both collections are cleared so that a later rule
                             // does not raise a duplicate-key error when it adds the same key.
                             inputRulesXML.Clear();
+                            objXML = new T();
                         }
                     }
 
