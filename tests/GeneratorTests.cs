@@ -1,8 +1,10 @@
+extern alias devenv;
 using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
+using devenv::DevenvStandIn;
 using ElviNor.BizRuleCreator;
 using Xunit;
 
@@ -62,7 +64,7 @@ namespace Tests
                     EventHandler peek = (s, e) =>
                     {
                         collected = Directory.GetFiles(TempOutputDir).Select(Path.GetFileName).OrderBy(f => f).ToArray();
-                        classSource = File.ReadAllText(Directory.GetFiles(TempOutputDir, "*.cs").Single());
+                        classSource = File.ReadAllText(Directory.GetFiles(TempOutputDir).Single(f => !f.EndsWith(".belnebex")));
                     };
                     var field = typeof(BizRuleGenerater).GetField("OnRuleXGenerated", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
                     field.SetValue(form, Delegate.Combine(peek, (Delegate)field.GetValue(form)));
@@ -143,6 +145,54 @@ namespace Tests
             XmlNode rule2 = doc.SelectSingleNode("Types/RuleSetClass/RuleSet/Rule[@ID='2']");
             Assert.Equal("A2|False|5|", string.Join("|", rule2.SelectNodes("data/@value").Cast<XmlNode>().Select(n => n.Value)));
             Assert.True(log.IndexOf("set to ''") < log.IndexOf("set to 'BelneBexObjectGenerator'"), log);
+
+            // A Visual Basic project gets the class in Visual Basic.
+            System.Reflection.PropertyInfo fullName = typeof(HostProject).GetProperty("FullName");
+            string csproj = vs.Shell.Project.FullName;
+            File.Copy(csproj, Path.ChangeExtension(csproj, ".vbproj"), true);
+            fullName.SetValue(vs.Shell.Project, Path.ChangeExtension(csproj, ".vbproj"));
+            try
+            {
+                collected = CreateFromWorkbook(workbook, out proposed, out log);
+            }
+            finally
+            {
+                fullName.SetValue(vs.Shell.Project, csproj);
+            }
+            string vbClass = Path.GetFileNameWithoutExtension(collected.Single(f => f.EndsWith(".vb")));
+            Assert.Contains("Compare(ByVal x As Object, ByVal y As Object) As Integer Implements IComparer.Compare", classSource);
+            Assert.Contains("If (ActivityIndex.Equals(CType(y, " + vbClass + ").ActivityIndex)) Then", classSource);
+        }
+
+        [Fact]
+        public void J3_FieldNamesThatCannotBeMappedStopTheGeneration()
+        {
+            string error = null;
+            FormDriver driver = new FormDriver()
+                .OnForm<BizRuleGenerater>(form => FormDriver.Field<Button>(form, "btnBrowse").PerformClick())
+                .ChooseFile(Workbook.BizRuleSet(Path.Combine(RuleFile.TempDir(), "Rules.xls")))
+                .When(() => FormDriver.Field<DataGridView>(FormDriver.Open<BizRuleGenerater>(), "dgvBizRuleMapper").Rows.Count > 0, () =>
+                {
+                    BizRuleGenerater form = FormDriver.Open<BizRuleGenerater>();
+                    DataGridViewRow count = Row(form, "Derived_Count");
+                    count.Cells["xMLFields"].Value = "ActivityIndex";
+                    count.Cells["Direction"].Value = "Input";
+                    count.Cells["DataType"].Value = "string";
+                    count.Cells["Derived"].Value = false;
+                    Fill(form, "Issue rules", "Two fields of one name");
+                    FormDriver.Field<Button>(form, "btnGenerate").PerformClick();
+                })
+                .CloseMessageBox()
+                .OnForm<BizRuleGenerater>(form =>
+                {
+                    error = FormDriver.Field<Label>(form, "errLabel").Text;
+                    form.Close();
+                });
+            vs.Shell.Select(null);
+            string log = vs.Run(() => driver.Run(() => vs.Shell.Invoke(0x104)));
+            Assert.Contains("already belongs to this DataTable", driver.MessageBoxes.Single());
+            Assert.StartsWith(driver.MessageBoxes.Single(), error);
+            Assert.DoesNotContain("file added", log);
         }
 
         [Fact]

@@ -35,6 +35,12 @@ namespace Tests
 
             records.RemoveBelneBexData(file, new List<string> { "1", "3" });
             Assert.Equal("1:Bob,7", Values(file));
+
+            // A rule of a second rule set is removed from its own rule set.
+            System.IO.File.WriteAllText(file, System.IO.File.ReadAllText(file).Replace("</Types>",
+                "<RuleSetClass name=\"D\"><RuleSet><Rule ID=\"2\"><data key=\"Customer\" value=\"Max\"/></Rule></RuleSet></RuleSetClass></Types>"));
+            records.RemoveBelneBexData(file, new List<string> { "2" });
+            Assert.Equal("1:Bob,7", Values(file));
         }
     }
 }

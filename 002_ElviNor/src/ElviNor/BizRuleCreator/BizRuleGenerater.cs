@@ -240,7 +240,10 @@ namespace ElviNor.BizRuleCreator
             {
                 string strExcelPath = string.Empty;
                 dlgOpenFile.Filter = "Excel File(*.xls)|*.xls";
-                dlgOpenFile.ShowDialog();
+                if (dlgOpenFile.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
 
                 strExcelPath = dlgOpenFile.FileName;
                 objExcel = new ExcelObject(strExcelPath, false);
@@ -632,8 +635,8 @@ namespace ElviNor.BizRuleCreator
                     string strPropType = lista.ToString().Split('|')[2].ToString();
                     bool IsOutputProp = false;
                     Type proptype;
-                    // Type names match case-sensitively. Anything not listed, such as
-                    // "List<object>", becomes string.
+                    // Type names match case-sensitively, as the grid offers them. Anything not
+                    // listed, such as "List<object>", becomes string.
                     if (strPropType.Equals("string"))
                     {
                         proptype = typeof(string);
@@ -647,7 +650,7 @@ namespace ElviNor.BizRuleCreator
                     {
                         proptype = typeof(double);
                     }
-                    else if (strPropType.Equals("datetime"))
+                    else if (strPropType.Equals("DateTime"))
                     {
                         proptype = typeof(System.DateTime);
                     }
@@ -950,7 +953,9 @@ namespace ElviNor.BizRuleCreator
 
             catch (Exception ex)
             {
+                // A column that cannot be renamed stops the generation.
                 MessageBox.Show(ex.Message);
+                throw;
             }
         }        
 

@@ -164,6 +164,7 @@ namespace ElviNor.BizRuleCreator
             // 0 is the value used for the create command; the update command passes 1.
             obj.DialogOpeningMode = 0;
             obj.ShowDialog();
+            obj.Dispose();
         }
 
         private void ShowRuleXWindowForUpdate(object sender, EventArgs e) //for update
@@ -190,6 +191,7 @@ namespace ElviNor.BizRuleCreator
            string sBelneBexFileName = oSelectedItem.ProjectItem.Properties.Item("FullPath").Value.ToString();
            obj.BelneBexFileNameForUpdate = sBelneBexFileName;
            obj.ShowDialog();
+           obj.Dispose();
         }
         private void frmRuleXGen_OnRuleXUpdated(object sender, BelneBexEventArgs e)
         {

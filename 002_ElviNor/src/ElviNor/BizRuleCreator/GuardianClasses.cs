@@ -145,8 +145,8 @@ namespace ElviNor.BizRuleCreator
 
             try
             {
-                // Columns are created only while the first rule with children is read. Later rules
-                // must use the same keys, or the DataTable throws when a key column is missing.
+                // Columns are created while the first rule with children is read, and for any key
+                // that a later rule brings.
                 bool preProcess = true;
                 //GENERATE DATASET TO INIT DATATABLE
                 DataSet ds = new DataSet();
@@ -204,7 +204,7 @@ namespace ElviNor.BizRuleCreator
                                 colValue = string.Empty;
                             }
 
-                            if (preProcess)
+                            if (preProcess || !dt.Columns.Contains(keyattr))
                             {
                                 dt.Columns.Add(new DataColumn(keyattr));
                             }
@@ -340,17 +340,12 @@ namespace ElviNor.BizRuleCreator
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
                 doc.Load(belneBexFile);
-                // Navigators on an XPathDocument are read-only, so SetValue on them throws
-                // NotSupportedException.
-                XPathDocument ruleXdoc = LoadBelneBexDocument(belneBexFile);
-
-                XPathNavigator navigator = ruleXdoc.CreateNavigator();
+                // The loaded document is edited through its own navigator, which can set values.
+                XPathNavigator navigator = doc.CreateNavigator();
                 XPathNodeIterator nodes = navigator.Select("Types/RuleSetClass/RuleSet/Rule");
 
                 XmlAttributeCollection attributes = null; 
-                // This walks fixed first-child indexes and assumes the first child at each level
-                // is an element. Whitespace or comment nodes there change what is reached.
-                attributes = doc.DocumentElement.ChildNodes[0].ChildNodes[0].ChildNodes[0].ChildNodes[0].Attributes; //Doc,RuleSetClass,RuleSet,Rule,Data,Attribute
+                attributes = doc.SelectSingleNode("/Types/RuleSetClass/RuleSet/Rule/data").Attributes; //Doc,RuleSetClass,RuleSet,Rule,Data,Attribute
 
                 foreach (XPathNavigator node in nodes)
                 {
@@ -368,6 +363,7 @@ namespace ElviNor.BizRuleCreator
                                     //Point to the Underlying Attribute and Change Value
                                     node.MoveToAttribute("value", string.Empty);
                                     node.SetValue(newValue);
+                                    gridOK = true;
                                 }
 
                             } while (node.MoveToNext());
@@ -375,7 +371,8 @@ namespace ElviNor.BizRuleCreator
                     }
                 }
 
-                // The result is always false, and the file is never saved here.
+                // The result tells whether a value was changed; the file is saved either way.
+                doc.Save(belneBexFile);
                 return gridOK;
             }
             catch (Exception e)
@@ -489,7 +486,8 @@ namespace ElviNor.BizRuleCreator
                     // An ID that is not found gives null here and throws at the cast below. No
                     // earlier removals are saved in that case.
                     rule = doc.CreateNavigator().SelectSingleNode("/Types/RuleSetClass/RuleSet/Rule[@ID=" + ToXPathLiteral(currRuleID) + "]");
-                    ruleset = doc.CreateNavigator().SelectSingleNode("/Types/RuleSetClass/RuleSet");
+                    // The rule is removed from its own rule set, whichever that is.
+                    ruleset = rule.SelectSingleNode("..");
 
                     rulenode = ((IHasXmlNode)rule).GetNode();
                     parentnode = ((IHasXmlNode)ruleset).GetNode();
@@ -602,6 +600,8 @@ namespace ElviNor.BizRuleCreator
             method.Attributes = MemberAttributes.Public | MemberAttributes.Final;
             method.Name = "Compare";
             method.ReturnType = new CodeTypeReference(typeof(int));
+            // Visual Basic names the interface member a method implements; C# needs no such clause.
+            method.ImplementationTypes.Add(new CodeTypeReference("IComparer"));
 
             CodeParameterDeclarationExpression x = new CodeParameterDeclarationExpression(typeof(object), "x");
             CodeParameterDeclarationExpression y = new CodeParameterDeclarationExpression(typeof(object), "y");
@@ -637,9 +637,8 @@ namespace ElviNor.BizRuleCreator
 
             if (projType.Equals(".csproj"))
             {
-                // The condition is written in C# syntax, with && and casts, for every project
-                // type. For example, for properties A and B of class R it becomes
-                // (A.Equals(((R)y).A)) && (B.Equals(((R)y).B)).
+                // The condition is written in C# syntax, with && and casts. For example, for
+                // properties A and B of class R it becomes (A.Equals(((R)y).A)) && (B.Equals(((R)y).B)).
                 CodeSnippetExpression truecond = new CodeSnippetExpression(ifCondtion.ToString());
                 CodeStatement[] blockWhenTrue = new CodeStatement[] { new CodeSnippetStatement("return 1;") };
                 CodeStatement[] blockWhenFalse = new CodeStatement[] { new CodeSnippetStatement("return 0;") };
@@ -648,8 +647,8 @@ namespace ElviNor.BizRuleCreator
             }
             else if (projType.Equals(".vbproj"))
             {
-                //VB.NET DOES NOT NEED ANYTHING
-                CodeSnippetExpression truecond = new CodeSnippetExpression(ifCondtion.ToString());
+                // VB.NET takes AndAlso and CType in place of && and the cast.
+                CodeSnippetExpression truecond = new CodeSnippetExpression(ifCondtion.ToString().Replace(" && ", " AndAlso ").Replace("((" + className + ")y)", "CType(y, " + className + ")"));
                 CodeStatement[] blockWhenTrue = new CodeStatement[] { new CodeSnippetStatement("return 1") };
                 CodeStatement[] blockWhenFalse = new CodeStatement[] { new CodeSnippetStatement("return 0") };
                 cond = new CodeConditionStatement(truecond, blockWhenTrue, blockWhenFalse);
