@@ -98,6 +98,16 @@ namespace Tests
         }
 
         /// <summary>
+        /// Chooses an item of the grid's context menu.
+        /// </summary>
+        void Choose(string text)
+        {
+            ContextMenuStrip menu = Grid.ContextMenuStrip;
+            menu.Show(Grid, new System.Drawing.Point(40, 40));
+            menu.Items.Cast<ToolStripItem>().Single(i => i.Text == text).PerformClick();
+        }
+
+        /// <summary>
         /// A left click on the row's header, through the grid's own mouse handling.
         /// </summary>
         void ClickRowHeader(int row)
@@ -146,6 +156,9 @@ namespace Tests
             Open(file);
             Edit(1, "Quantity", "abc", false);
             Assert.Equal("Please enter the numeric value", Grid.Rows[1].ErrorText);
+            FormDriver refused = new FormDriver().CloseMessageBox();
+            refused.Run(() => Click("toolStripButtonSaveRule"));
+            Assert.Equal(new[] { "Please enter all required values before save" }, refused.MessageBoxes);
             Edit(1, "Quantity", "12", true);
             Edit(2, "Approved", "maybe", false);
             Assert.Equal("Please enter the boolean value", Grid.Rows[2].ErrorText);
@@ -199,10 +212,37 @@ namespace Tests
         }
 
         [Fact]
+        public void J10_AnAddedRuleWithEmptyFieldsAndAnEditAreSavedTogether()
+        {
+            string file = Orders();
+            Open(file);
+            Click("toolStripButtonAddRule");
+            Type(4, "Dan");
+            Edit(2, "Quantity", "12", true);
+            Grid.CurrentCell = Grid.Rows[1].Cells[1];
+            new FormDriver().Run(() => Click("toolStripButtonSaveRule"));
+            Assert.Equal(new[] { "1:ACME,5,True", "2:Bob,12,False", "3:Eve,9,True", "4:Dan,," }, Rules(file));
+
+            // An edit, then a rule added and left last.
+            Edit(1, "Quantity", "6", true);
+            Click("toolStripButtonAddRule");
+            Type(5, "Zoe", "8", "True");
+            Grid.CurrentCell = Grid.Rows[1].Cells[1];
+            new FormDriver().Run(() => Click("toolStripButtonSaveRule"));
+            Assert.Equal(new[] { "1:ACME,6,True", "2:Bob,12,False", "3:Eve,9,True", "4:Dan,,", "5:Zoe,8,True" }, Rules(file));
+        }
+
+        [Fact]
         public void J11_RemoveRuleRenumbersTheFileAsTheGrid()
         {
             string file = Orders();
             Open(file);
+            // Remove Row with a cell of the type row current removes nothing.
+            Grid.CurrentCell = Grid.Rows[0].Cells[1];
+            new FormDriver().CloseMessageBox().Run(() => Choose("Remove Row"));
+            Assert.Equal("string {None}", Grid.Rows[0].Cells[0].Value);
+            Assert.Equal(new[] { "1:ACME,5,True", "2:Bob,7,False", "3:Eve,9,True" }, Rules(file));
+
             Grid.CurrentCell = Grid.Rows[2].Cells[1];
             ClickRowHeader(2);
             FormDriver driver = new FormDriver().CloseMessageBox();
@@ -242,12 +282,6 @@ namespace Tests
         {
             string file = Orders();
             Open(file);
-            ContextMenuStrip menu = Grid.ContextMenuStrip;
-            Action<string> choose = text =>
-            {
-                menu.Show(Grid, new System.Drawing.Point(40, 40));
-                menu.Items.Cast<ToolStripItem>().Single(i => i.Text == text).PerformClick();
-            };
             // The cells of the first rule, as a drag across them selects them.
             Grid.CurrentCell = Grid.Rows[1].Cells[1];
             Grid.ClearSelection();
@@ -257,14 +291,14 @@ namespace Tests
             Click("toolStripButtonCopy");
             Assert.Equal("1\tACME\t5\tTrue", Clipboard.GetText().TrimEnd());
             ClickRowHeader(3);
-            choose("Paste");
+            Choose("Paste");
             Assert.Equal("3,ACME,5,True", Rows(Grid)[2]);
             Click("toolStripButtonSaveRule");
             Assert.Equal("3:ACME,5,True", Rules(file)[2]);
 
             ClickRowHeader(2);
             FormDriver driver = new FormDriver().CloseMessageBox();
-            driver.Run(() => choose("Remove Row"));
+            driver.Run(() => Choose("Remove Row"));
             Assert.Equal(new[] { "1:ACME,5,True", "2:ACME,5,True" }, Rules(file));
         }
     }

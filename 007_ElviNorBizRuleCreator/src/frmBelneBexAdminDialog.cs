@@ -410,10 +410,13 @@ namespace ElviNor.BizRuleCreator
                             {
                                 KeyFieldNewValue = dgvRulesetManagement.Rows[rowIndex].Cells[item.HeaderText.Trim()].Value.ToString();
                             }
+                            else
+                            {
+                                KeyFieldNewValue = string.Empty;
+                            }
 
                             // Each field is stored as "value|type|opcode", keyed by the trimmed
-                            // column header. A null cell keeps the value from the previous column,
-                            // because KeyFieldNewValue is not reset inside the loop.
+                            // column header. A null cell is stored empty.
                             objBelneBexFieldList.Add(item.HeaderText.Trim(), KeyFieldNewValue + "|" + KeyFieldDataType + "|" + KeyFieldOpCode);
                         }
 
@@ -502,15 +505,15 @@ namespace ElviNor.BizRuleCreator
                 else
                 {
                     // With no row selected, the last clicked row is used. Index 0, the type row,
-                    // and -1, no click, add no ID.
+                    // and -1, no click, remove nothing.
                     if ((ClickedRowIndex != 0) && (ClickedRowIndex != -1))
                     {
                         ruleID = dgvRulesetManagement.Rows[ClickedRowIndex].Cells["RuleID"].Value.ToString();
                         lstRuleIDList.Add(ruleID);
-                    }
-                    objXmlRecord.RemoveBelneBexData(BelneBexFile, lstRuleIDList);
+                        objXmlRecord.RemoveBelneBexData(BelneBexFile, lstRuleIDList);
 
-                    dgvRulesetManagement.Rows.RemoveAt(ClickedRowIndex);
+                        dgvRulesetManagement.Rows.RemoveAt(ClickedRowIndex);
+                    }
 
                 }
 
@@ -1036,11 +1039,13 @@ namespace ElviNor.BizRuleCreator
 
         private void toolStripButtonSaveRule_Click(object sender, EventArgs e)
         {
-            // Action reflects the last row-leave, paste or OR insert, not all pending changes.
+            // Action reflects the last row-leave, paste or OR insert; the other kind of pending
+            // change is written too.
             if (Action == BelneBexActionEnum.RULXADD)
             {
                 if (CheckIfBelneBexGridValidated())
                 {
+                    SaveBelneBex(this.BelneBexFile);
                     SaveNewBelneBex(this.BelneBexFile);
                 }
                 else
@@ -1055,6 +1060,10 @@ namespace ElviNor.BizRuleCreator
                 if (CheckIfBelneBexGridValidated())
                 {
                     SaveBelneBex(this.BelneBexFile);
+                    if (NewRuleXFieldValueList.Count > 0)
+                    {
+                        SaveNewBelneBex(this.BelneBexFile);
+                    }
                 }
                 else
                 {
@@ -1072,10 +1081,9 @@ namespace ElviNor.BizRuleCreator
             {
                 foreach (DataGridViewCell col in dr.Cells)
                 {
-                    // Only row error texts set during cell validation block saving. Cell errors
-                    // are read here while validation sets row ErrorText, so this check passes
-                    // unless cell errors come from elsewhere.
-                    if (col.ErrorText.Length > 0)
+                    // A cell error blocks saving, and so does the row error that cell validation
+                    // sets while the refused value is still being edited in this cell.
+                    if (col.ErrorText.Length > 0 || (dr.ErrorText.Length > 0 && col.IsInEditMode))
                     {
                         gridValidated = false;
                         break;
