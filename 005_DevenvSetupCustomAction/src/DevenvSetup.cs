@@ -45,7 +45,10 @@ namespace DevenvSetupCustomAction
                         // Blocks until the setup pass ends, so the installer does not move on
                         // while the package is still being registered. The exit code is not
                         // checked, so a failed setup pass does not fail the installation.
-                        Process.Start(installcffAppLocation, "/setup").WaitForExit();
+                        using (Process setupProcess = Process.Start(installcffAppLocation, "/setup"))
+                        {
+                            setupProcess.WaitForExit();
+                        }
                     }
                 }
             }

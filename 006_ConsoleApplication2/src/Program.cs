@@ -67,6 +67,9 @@ namespace ConsoleApplication2
             // reader is created.
             odbCom.Connection.Open();
             OleDbDataReader odbReader = odbCom.ExecuteReader();
+            // The reader and the connection are closed, so the workbook is not held open.
+            odbReader.Close();
+            odbCom.Connection.Close();
 
             return dt2;
         }

@@ -215,6 +215,11 @@ namespace System.Data.OleDb
         {
             _reader = table.CreateDataReader();
         }
+
+        public void Close()
+        {
+            _reader.Close();
+        }
     }
 
     public sealed class OleDbDataAdapter
