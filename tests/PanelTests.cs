@@ -177,7 +177,8 @@ namespace Tests
             Assert.Equal("4,<Value>,,", Rows(Grid).Last());
             Type(4, "Dan", "3", "False");
             Grid.CurrentCell = Grid.Rows[1].Cells[1];
-            Click("toolStripButtonSaveRule");
+            // No message box: one here would be a file that no longer loads.
+            new FormDriver().Run(() => Click("toolStripButtonSaveRule"));
             Assert.Equal("4:Dan,3,False", Rules(file).Last());
 
             Click("toolStripButtonAddRule");
