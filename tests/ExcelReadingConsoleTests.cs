@@ -8,7 +8,7 @@ namespace Tests
         const string Inputs = "ActivityIndex=Activity Index 1:string:Input,SourceSystem={0}:string:Input,SourceRating=MBI:string:Input,RCSAEntity=RCSA1:string:Input,CAPCount==6:string:Input";
 
         [Fact]
-        public void J16_PrintsOutputsOfTheMatchingRule()
+        public void PrintsOutputsOfTheMatchingRule()
         {
             string dir = RuleFile.TempDir();
             RuleFile.Write(dir, "Param1",
@@ -27,7 +27,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J16_ReportsMissingSetting()
+        public void ReportsMissingSetting()
         {
             string dir = RuleFile.TempDir();
             File.Copy(Consoles.Bin("ExcelReading.exe"), Path.Combine(dir, "ExcelReading.exe"));

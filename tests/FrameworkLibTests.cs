@@ -35,7 +35,7 @@ namespace Tests
         static readonly string Dir = RuleFile.TempDir();
 
         [Fact]
-        public void J14_FirstMatchingRuleCopiesOutputs()
+        public void FirstMatchingRuleCopiesOutputs()
         {
             string file = RuleFile.Write(Dir, "ship",
                 new[] { "Region=North:string:Input", "Carrier=Wrong:string:Output" },
@@ -55,7 +55,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J14_ARuleLeavingOutAnInputComparesItAsUnset()
+        public void ARuleLeavingOutAnInputComparesItAsUnset()
         {
             string file = RuleFile.Write(Dir, "unset",
                 new[] { "Region=North:string:Input", "Carrier=Fast:string:Output" },
@@ -72,7 +72,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J15_EqualsAmpersandListsAndDerivedNumbersWithoutDerivedAttribute()
+        public void EqualsAmpersandListsAndDerivedNumbersWithoutDerivedAttribute()
         {
             string file = RuleFile.Write(Dir, "forms",
                 new[] { "Quantity== 7:string:Input", "Total=seven:string:Output" },
@@ -91,7 +91,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J15_LimitsMatchAndDerivedOutputIsComputed()
+        public void LimitsMatchAndDerivedOutputIsComputed()
         {
             string file = RuleFile.Write(Dir, "order",
                 new[] { "Quantity=>= 100:string:Input", "Customer=ACME:string:Input", "Total=big:string:Output" },
@@ -113,7 +113,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J15_RangeExcludesEndsAndNoMatchLeavesObject()
+        public void RangeExcludesEndsAndNoMatchLeavesObject()
         {
             string file = RuleFile.Write(Dir, "range",
                 new[] { "Quantity=10 & 20:string:Input", "Total=mid:string:Output", "Approved=True:boolean:Output" });

@@ -81,7 +81,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J3_J4_J5_CreateFromWorkbookAndRangeThenUpdate()
+        public void CreateFromWorkbookAndRangeThenUpdate()
         {
             string workbook = Workbook.BizRuleSet(Path.Combine(RuleFile.TempDir(), "Rules.xls"));
             string proposed, log;
@@ -122,7 +122,7 @@ namespace Tests
 
             CreateFromPastedRange();
 
-            // J5: update the first file in place.
+            // Update the first file in place.
             string[] loaded = null;
             FormDriver update = new FormDriver()
                 .OnForm<BizRuleGenerater>(form =>
@@ -165,7 +165,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J3_FieldNamesThatCannotBeMappedStopTheGeneration()
+        public void FieldNamesThatCannotBeMappedStopTheGeneration()
         {
             string error = null;
             FormDriver driver = new FormDriver()
@@ -196,7 +196,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J3_MandatoryInputIsRequired()
+        public void MandatoryInputIsRequired()
         {
             string proposed, log;
             Assert.Null(CreateFromWorkbook(Workbook.BizRuleSet(Path.Combine(RuleFile.TempDir(), "Rules.xls")), out proposed, out log, ""));
@@ -204,7 +204,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// J4: a rule file from a range pasted on the "Copy Range from Excel" tab.
+        /// A rule file from a range pasted on the "Copy Range from Excel" tab.
         /// </summary>
         void CreateFromPastedRange()
         {

@@ -27,7 +27,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J19_InstallRunsDevenvSetupAndWaits()
+        public void InstallRunsDevenvSetupAndWaits()
         {
             string log = Install(Consoles.Bin("devenv.exe"));
             int setup = log.IndexOf("devenv: setup");
@@ -36,7 +36,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J19_InstallWithoutVisualStudioStartsNothing()
+        public void InstallWithoutVisualStudioStartsNothing()
         {
             foreach (string environmentPath in new[] { null, "" })
             {

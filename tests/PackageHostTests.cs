@@ -19,7 +19,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J1_LoadRegistersAndUnloadUnadvises()
+        public void LoadRegistersAndUnloadUnadvises()
         {
             string log = RunHost("exit");
             Assert.Contains("editor factory {6c61efda-b043-421b-977b-792a65d62c9f} registered", log);
@@ -30,14 +30,14 @@ namespace Tests
         }
 
         [Fact]
-        public void J2_CallbackShowsMessageBox()
+        public void CallbackShowsMessageBox()
         {
             Assert.Contains("message box [BizRuleXVS2010] Inside ElviNor.BizRuleCreator.BizRuleXVS2010Package.MenuItemCallback()",
                 RunHost("invoke 0x100"));
         }
 
         [Fact]
-        public void J6_RuleFileSelectionTogglesUIContext()
+        public void RuleFileSelectionTogglesUIContext()
         {
             string log = RunHost("select Rules.belnebex", "select A.cs", "select rules.belnebex", "select");
             const string context = "UI context {0eec5121-e0de-4150-8270-31cd0daace45} ";

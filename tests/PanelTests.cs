@@ -119,7 +119,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J7_EditorShowsTheOpenedFile()
+        public void EditorShowsTheOpenedFile()
         {
             string file = Orders();
             DataGridView grid = Open(file);
@@ -130,7 +130,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J8_TreeListsTheFolderAndLoadsTheClickedFile()
+        public void TreeListsTheFolderAndLoadsTheClickedFile()
         {
             string orders = Orders();
             RuleFile.Write(dir, "Regions", new[] { "Region=North:string:Input", "Open=True:boolean:Output" });
@@ -150,7 +150,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J9_ValuesAreCheckedByTypeAndSaved()
+        public void ValuesAreCheckedByTypeAndSaved()
         {
             string file = Orders();
             Open(file);
@@ -169,7 +169,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J10_AddedRulesAreSavedAndReopen()
+        public void AddedRulesAreSavedAndReopen()
         {
             string file = Orders();
             Open(file);
@@ -199,7 +199,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J10_TabPastTheAddedRuleIntoTheNewRowKeepsItsValues()
+        public void TabPastTheAddedRuleIntoTheNewRowKeepsItsValues()
         {
             string file = Orders();
             Open(file);
@@ -213,7 +213,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J10_AnAddedRuleWithEmptyFieldsAndAnEditAreSavedTogether()
+        public void AnAddedRuleWithEmptyFieldsAndAnEditAreSavedTogether()
         {
             string file = Orders();
             Open(file);
@@ -234,7 +234,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J11_RemoveRuleRenumbersTheFileAsTheGrid()
+        public void RemoveRuleRenumbersTheFileAsTheGrid()
         {
             string file = Orders();
             Open(file);
@@ -259,7 +259,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J12_OrConditionAfterAClickedRowHeaderIsSaved()
+        public void OrConditionAfterAClickedRowHeaderIsSaved()
         {
             string file = Orders();
             Open(file);
@@ -279,7 +279,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J13_CopyRulePasteAndRemoveRow()
+        public void CopyRulePasteAndRemoveRow()
         {
             string file = Orders();
             Open(file);

@@ -35,7 +35,7 @@ namespace Tests
         const string ImporterRuleFile = @"C:\Jordan\visual studio 10\Projects\ValidationEngine\ValidationEngine\ExcelReading V1.3\RuleSet\BizRuleSetFinal.belnebex";
 
         [Fact]
-        public void J17_ImporterPrintsSheetAndWritesRuleFile()
+        public void ImporterPrintsSheetAndWritesRuleFile()
         {
             string dir = RuleFile.TempDir();
             Workbook.BizRuleSet(Path.Combine(dir, ImporterWorkbook));
@@ -58,14 +58,14 @@ namespace Tests
         }
 
         [Fact]
-        public void J17_ImporterWithoutWorkbookPrintsTheError()
+        public void ImporterWithoutWorkbookPrintsTheError()
         {
             string output = RunMain("ExcelImporterConsole.exe", RuleFile.TempDir());
             Assert.Contains("not a valid path", output);
         }
 
         [Fact]
-        public void J18_ReadsFirstRowAndOpensReader()
+        public void ReadsFirstRowAndOpensReader()
         {
             string dir = RuleFile.TempDir();
             Workbook.BizRuleSet(Path.Combine(dir, @"f:\BizRuleSet.xls"));
