@@ -1218,9 +1218,6 @@ namespace ElviNor.BizRuleCreator
         {
             try
             {
-                
-                string tempOutputDir = @"C:\Windows\Temp\BizRuleGen";
-                
                 if (!Directory.Exists(tempOutputDir))
                 {
                     Directory.CreateDirectory(tempOutputDir);

@@ -111,13 +111,13 @@ namespace ElviNor.BizRuleCreator
             if (null != mcs)
             {
                 // Create the command for the menu item.
-                CommandID menuCommandID = new CommandID(GuidList.guidBizRuleXVS2010CmdSet, 256);
+                CommandID menuCommandID = new CommandID(GuidList.guidBizRuleXVS2010CmdSet, (int)PkgCmdIDList.cmdidMyCommand);
                 // These command ids must match the ones declared in the command table that
                 // Menus.ctmenu is built from, or the menu items get no handler.
                 MenuCommand menuItem = new MenuCommand(MenuItemCallback, menuCommandID);
                 mcs.AddCommand(menuItem);
                 // Create the command for the BizRuleGenerator menu item.
-                CommandID menuBGenCommandID = new CommandID(GuidList.guidBizRuleXVS2010CmdSet, 260);
+                CommandID menuBGenCommandID = new CommandID(GuidList.guidBizRuleXVS2010CmdSet, (int)PkgCmdIDList.cmdidProjContextMenu);
                 MenuCommand menuBGenItem = new MenuCommand(ShowRuleXWindow, menuBGenCommandID);
                 mcs.AddCommand(menuBGenItem);
                 // The update command is registered only when AdviseSelectionEvents returned S_OK;
@@ -125,7 +125,7 @@ namespace ElviNor.BizRuleCreator
                 if (hr == VSConstants.S_OK)
                 {
                     // Create the command for the BizRuleGenerator update menu item.
-                    CommandID UpdateMenuCommandID = new CommandID(GuidList.guidBizRuleXVS2010CmdSet, 512);
+                    CommandID UpdateMenuCommandID = new CommandID(GuidList.guidBizRuleXVS2010CmdSet, (int)PkgCmdIDList.cmdidMyUpdateBelneBexCommand);
                     MenuCommand UpdateMenuItem = new MenuCommand(ShowRuleXWindowForUpdate, UpdateMenuCommandID);
                     mcs.AddCommand(UpdateMenuItem);
                 }
