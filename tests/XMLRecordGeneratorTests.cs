@@ -25,7 +25,7 @@ namespace Tests
                 new[] { "Customer=Eve:string:Input", "Quantity=9:int:Input" });
             XMLRecordGenerator records = new XMLRecordGenerator();
 
-            records.UpdateBelneBexData3(file, new List<BelneBexAttributeObject>
+            records.UpdateBelneBexData(file, new List<BelneBexAttributeObject>
             {
                 new BelneBexAttributeObject { RuleID = "1", KeyField = "Quantity", KeyFieldOldValue = "5", KeyFieldNewValue = "6" },
                 new BelneBexAttributeObject { RuleID = "2", KeyField = "Customer", KeyFieldOldValue = "Zed", KeyFieldNewValue = "Max" },

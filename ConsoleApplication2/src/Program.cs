@@ -80,8 +80,8 @@ namespace ConsoleApplication2
 
         private static void DemonstrateGetXml()
         {
-            DataSet precios = new DataSet("dataSet");
-            DataTable itemsTable = precios.Tables.Add("Items");
+            DataSet dataSet = new DataSet("dataSet");
+            DataTable itemsTable = dataSet.Tables.Add("Items");
 
             itemsTable.Columns.Add("id", typeof(int));
             itemsTable.Columns.Add("Item", typeof(string));
@@ -95,7 +95,7 @@ namespace ConsoleApplication2
                 itemsTable.Rows.Add(row);
             }
 
-            Console.WriteLine(precios.GetXml());
+            Console.WriteLine(dataSet.GetXml());
 
         }
     }

@@ -31,21 +31,21 @@ namespace DevenvSetupCustomAction
 
 
             // Runs the Visual Studio setup to register as Visual Sutdio package.
-            using (RegistryKey installcffApp = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\VisualStudio\\10.0\\Setup\\VS"))
+            using (RegistryKey setupKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\VisualStudio\\10.0\\Setup\\VS"))
             {
                 // A null key means this environment is not installed on the machine, so there is
                 // nothing to register.
-                if (installcffApp != null)
+                if (setupKey != null)
                 {
                     // Convert.ToString turns a missing value into an empty string, and the check
                     // below then skips the launch.
-                    string installcffAppLocation = Convert.ToString(installcffApp.GetValue("EnvironmentPath"));
-                    if (!string.IsNullOrEmpty(installcffAppLocation))
+                    string environmentPath = Convert.ToString(setupKey.GetValue("EnvironmentPath"));
+                    if (!string.IsNullOrEmpty(environmentPath))
                     {
                         // Blocks until the setup pass ends, so the installer does not move on
                         // while the package is still being registered. The exit code is not
                         // checked, so a failed setup pass does not fail the installation.
-                        using (Process setupProcess = Process.Start(installcffAppLocation, "/setup"))
+                        using (Process setupProcess = Process.Start(environmentPath, "/setup"))
                         {
                             setupProcess.WaitForExit();
                         }

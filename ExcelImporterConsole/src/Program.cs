@@ -51,35 +51,35 @@ namespace ExcelImporterConsole
             for (int rowIndex = 0; rowIndex <= ds.Tables[0].Rows.Count - 1; rowIndex++)
             {
 
-                XmlElement RuleSetNode = mydoc.CreateElement("Rule");
-                RuleSetNode.SetAttribute("ID", (rowIndex + 1).ToString());
+                XmlElement ruleNode = mydoc.CreateElement("Rule");
+                ruleNode.SetAttribute("ID", (rowIndex + 1).ToString());
                 // PrependChild puts each new Rule before the earlier ones, so the file lists rules
                 // in reverse row order while each ID still matches its 1-based row number, e.g.
                 // three rows give IDs 3, 2, 1.
-                mydoc.DocumentElement.PrependChild(RuleSetNode);
+                mydoc.DocumentElement.PrependChild(ruleNode);
                 for (int colIndex = 0; colIndex < ds.Tables[0].Columns.Count; colIndex++)
                 {
-                    XmlElement RuleNode = mydoc.CreateElement("data");
+                    XmlElement dataNode = mydoc.CreateElement("data");
                     // The key is the column caption with all spaces removed, so "Rule Name"
                     // becomes "RuleName"; two captions that differ only by spaces give the same
                     // key.
-                    RuleNode.SetAttribute("key", ds.Tables[0].Columns[colIndex].Caption.ToString().Replace(" ", "").Trim());
-                    RuleNode.SetAttribute("operator", "EQUALS");
-                    RuleNode.SetAttribute("value", ds.Tables[0].Rows[rowIndex][colIndex].ToString());
-                    RuleNode.SetAttribute("direction", "input");
+                    dataNode.SetAttribute("key", ds.Tables[0].Columns[colIndex].Caption.ToString().Replace(" ", "").Trim());
+                    dataNode.SetAttribute("operator", "EQUALS");
+                    dataNode.SetAttribute("value", ds.Tables[0].Rows[rowIndex][colIndex].ToString());
+                    dataNode.SetAttribute("direction", "input");
 
                     // A cell is typed boolean only when its text is "true" or "false" in any case;
                     // everything else, including numbers and empty cells, is typed string.
                     if ((ds.Tables[0].Rows[rowIndex][colIndex].ToString().ToUpper().Equals("TRUE")) || ds.Tables[0].Rows[rowIndex][colIndex].ToString().ToUpper().Equals("FALSE"))
                     {
-                        RuleNode.SetAttribute("datatype", "boolean");
+                        dataNode.SetAttribute("datatype", "boolean");
                     }
                     else
                     {
-                        RuleNode.SetAttribute("datatype", "string");
+                        dataNode.SetAttribute("datatype", "string");
                     }
 
-                    RuleSetNode.AppendChild(RuleNode);
+                    ruleNode.AppendChild(dataNode);
 
                     // The file is saved again after every cell, so a failure part way leaves a
                     // file holding only the rules written so far.

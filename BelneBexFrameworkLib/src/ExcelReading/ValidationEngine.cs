@@ -83,10 +83,10 @@ namespace ExcelReading
                 T outPutData = new T();
 
                 Type type = paramObj.GetType();
-                PropertyInfo[] p = type.GetProperties();
+                PropertyInfo[] paramProperties = type.GetProperties();
                 PropertyInfo requirement = type.GetProperty("IsRequired");
 
-                foreach (PropertyInfo prop in p)
+                foreach (PropertyInfo prop in paramProperties)
                 {
                     // Throws if a property name repeats, which can happen when a derived class
                     // hides a base property.
@@ -110,13 +110,13 @@ namespace ExcelReading
                             // cleared only after a rule fails to match.
                             customProperties.Add(key, value);
 
-                            Type type1 = outPutData.GetType();
-                            PropertyInfo[] propName = type1.GetProperties();
+                            Type outPutType = outPutData.GetType();
+                            PropertyInfo[] outPutProperties = outPutType.GetProperties();
 
-                            foreach (PropertyInfo p2 in propName)
+                            foreach (PropertyInfo property in outPutProperties)
                             {
                                 // The key must match the property name exactly, including case.
-                                if ((Convert.ToString(p2.Name).Equals(Convert.ToString(key))))
+                                if ((Convert.ToString(property.Name).Equals(Convert.ToString(key))))
                                 {
 
                                     // The datatype and direction checks ignore case; any other
@@ -125,19 +125,19 @@ namespace ExcelReading
                                     {
                                         if ((Convert.ToString(direction)).ToUpper().Equals("INPUT"))
                                         {
-                                            p2.SetValue(outPutData, value.ToString(), null);
+                                            property.SetValue(outPutData, value.ToString(), null);
 
                                         }
                                         else if ((Convert.ToString(direction)).ToUpper().Equals("OUTPUT"))
                                         {
-                                            p2.SetValue(outPutData, value.ToString(), null);
+                                            property.SetValue(outPutData, value.ToString(), null);
                                             // The value and its type are stored together, for
                                             // example "12.5|DOUBLE", and split again at the last
                                             // '|' when written back.
                                             lav = value.ToString() + "|" + dataType;
                                             // Only output values are kept here, for copying onto
                                             // the caller's object once a rule matches.
-                                            output.Add(p2.Name, lav);
+                                            output.Add(property.Name, lav);
                                         }
 
                                     }
@@ -146,13 +146,13 @@ namespace ExcelReading
                                     {
                                         if ((Convert.ToString(direction)).ToUpper().Equals("INPUT"))
                                         {
-                                            p2.SetValue(outPutData, Convert.ToBoolean(value), null);
+                                            property.SetValue(outPutData, Convert.ToBoolean(value), null);
                                         }
                                         else if ((Convert.ToString(direction)).ToUpper().Equals("OUTPUT"))
                                         {
-                                            p2.SetValue(outPutData, Convert.ToBoolean(value), null);
+                                            property.SetValue(outPutData, Convert.ToBoolean(value), null);
                                             lav = value.ToString() + "|" + dataType;
-                                            output.Add(p2.Name, lav);
+                                            output.Add(property.Name, lav);
                                         }
                                     }
 
@@ -160,13 +160,13 @@ namespace ExcelReading
                                     {
                                         if ((Convert.ToString(direction)).ToUpper().Equals("INPUT"))
                                         {
-                                            p2.SetValue(outPutData, Convert.ToDouble(value), null);
+                                            property.SetValue(outPutData, Convert.ToDouble(value), null);
                                         }
                                         else if ((Convert.ToString(direction)).ToUpper().Equals("OUTPUT"))
                                         {
-                                            p2.SetValue(outPutData, Convert.ToDouble(value), null);
+                                            property.SetValue(outPutData, Convert.ToDouble(value), null);
                                             lav = value.ToString() + "|" + dataType;
-                                            output.Add(p2.Name, lav);
+                                            output.Add(property.Name, lav);
                                         }
                                     }
 
@@ -174,13 +174,13 @@ namespace ExcelReading
                                     {
                                         if ((Convert.ToString(direction)).ToUpper().Equals("INPUT"))
                                         {
-                                            p2.SetValue(outPutData, Convert.ToInt32(value), null);
+                                            property.SetValue(outPutData, Convert.ToInt32(value), null);
                                         }
                                         else if ((Convert.ToString(direction)).ToUpper().Equals("OUTPUT"))
                                         {
-                                            p2.SetValue(outPutData, Convert.ToInt32(value), null);
+                                            property.SetValue(outPutData, Convert.ToInt32(value), null);
                                             lav = value.ToString() + "|" + dataType;
-                                            output.Add(p2.Name, lav);
+                                            output.Add(property.Name, lav);
                                         }
                                     }
                                     if ((Convert.ToString(dataType)).ToUpper().Equals("DATETIME"))
@@ -190,13 +190,13 @@ namespace ExcelReading
                                             // Date and number parsing follow the current culture,
                                             // so the same rule file can read differently on other
                                             // machines.
-                                            p2.SetValue(outPutData, Convert.ToDateTime(value), null);
+                                            property.SetValue(outPutData, Convert.ToDateTime(value), null);
                                         }
                                         else if ((Convert.ToString(direction)).ToUpper().Equals("OUTPUT"))
                                         {
-                                            p2.SetValue(outPutData, Convert.ToDateTime(value), null);
+                                            property.SetValue(outPutData, Convert.ToDateTime(value), null);
                                             lav = value.ToString() + "|" + dataType;
-                                            output.Add(p2.Name, lav);
+                                            output.Add(property.Name, lav);
                                         }
                                     }
                                 }
@@ -216,30 +216,30 @@ namespace ExcelReading
                                 foreach (KeyValuePair<string, string> item in output)
                                 {
                                     string s = item.Value.ToString();
-                                    var lavS = new[] { s.Substring(0, s.LastIndexOf('|')), s.Substring(s.LastIndexOf('|') + 1) };
-                                    foreach (PropertyInfo p3 in p)
+                                    var valueAndType = new[] { s.Substring(0, s.LastIndexOf('|')), s.Substring(s.LastIndexOf('|') + 1) };
+                                    foreach (PropertyInfo paramProperty in paramProperties)
                                     {
-                                        if ((Convert.ToString(p3.Name).Equals(Convert.ToString(item.Key))))
+                                        if ((Convert.ToString(paramProperty.Name).Equals(Convert.ToString(item.Key))))
                                         {
-                                            if ((Convert.ToString(lavS[1])).ToUpper().Equals("BOOLEAN"))
+                                            if ((Convert.ToString(valueAndType[1])).ToUpper().Equals("BOOLEAN"))
                                             {
-                                                p3.SetValue(paramObj, Convert.ToBoolean(lavS[0].ToString()), null);
+                                                paramProperty.SetValue(paramObj, Convert.ToBoolean(valueAndType[0].ToString()), null);
                                             }
-                                            else if ((Convert.ToString(lavS[1])).ToUpper().Equals("STRING"))
+                                            else if ((Convert.ToString(valueAndType[1])).ToUpper().Equals("STRING"))
                                             {
-                                                p3.SetValue(paramObj, Convert.ToString(lavS[0].ToString()), null);
+                                                paramProperty.SetValue(paramObj, Convert.ToString(valueAndType[0].ToString()), null);
                                             }
-                                            else if ((Convert.ToString(lavS[1])).ToUpper().Equals("DOUBLE"))
+                                            else if ((Convert.ToString(valueAndType[1])).ToUpper().Equals("DOUBLE"))
                                             {
-                                                p3.SetValue(paramObj, Convert.ToDouble(lavS[0].ToString()), null);
+                                                paramProperty.SetValue(paramObj, Convert.ToDouble(valueAndType[0].ToString()), null);
                                             }
-                                            else if ((Convert.ToString(lavS[1])).ToUpper().Equals("DATETIME"))
+                                            else if ((Convert.ToString(valueAndType[1])).ToUpper().Equals("DATETIME"))
                                             {
-                                                p3.SetValue(paramObj, Convert.ToDateTime(lavS[0].ToString()), null);
+                                                paramProperty.SetValue(paramObj, Convert.ToDateTime(valueAndType[0].ToString()), null);
                                             }
-                                            else if ((Convert.ToString(lavS[1])).ToUpper().Equals("INT"))
+                                            else if ((Convert.ToString(valueAndType[1])).ToUpper().Equals("INT"))
                                             {
-                                                p3.SetValue(paramObj, Convert.ToInt32(lavS[0].ToString()), null);
+                                                paramProperty.SetValue(paramObj, Convert.ToInt32(valueAndType[0].ToString()), null);
                                             }
                                         }
                                     }

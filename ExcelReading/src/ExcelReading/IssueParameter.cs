@@ -14,7 +14,7 @@ namespace ExcelReading
         private string _sourceSystem;
         private string _sourceRating;
         private string _rcsaEntity;
-        private bool _isRequired1;
+        private bool _isRequired;
         private double _count;
 
         [Direction(Output = false)]
@@ -51,8 +51,8 @@ namespace ExcelReading
         [Direction(Output = true)]
         public bool IsRequired
         {
-            get { return this._isRequired1; }
-            set { this._isRequired1 = value; }
+            get { return this._isRequired; }
+            set { this._isRequired = value; }
         }
 
         [Direction(Output = true)]

@@ -47,7 +47,7 @@ namespace ExcelReading
                 string key = string.Empty;
                 string xmlValue = string.Empty;
                 string inputDataType = string.Empty;
-                string attributeValue = string.Empty;
+                string operatorValue = string.Empty;
                 string direction = string.Empty;
                 int itemCount = 0;
 
@@ -89,11 +89,11 @@ namespace ExcelReading
                             // not name a property, no property is set.
                             key = nodes.Current.GetAttribute("key", string.Empty);
                             xmlValue = nodes.Current.GetAttribute("value", string.Empty);
-                            attributeValue = nodes.Current.GetAttribute("operator", string.Empty);
+                            operatorValue = nodes.Current.GetAttribute("operator", string.Empty);
                             inputDataType = nodes.Current.GetAttribute("datatype", string.Empty);
                             direction = nodes.Current.GetAttribute("direction", string.Empty);
 
-                            Console.WriteLine("Node Name: {0} Value: {1} Data Type: {2} operator: {3} direction: {4}", key, xmlValue, inputDataType, attributeValue, direction);
+                            Console.WriteLine("Node Name: {0} Value: {1} Data Type: {2} operator: {3} direction: {4}", key, xmlValue, inputDataType, operatorValue, direction);
 
                             // Add the XML values into dictionary
                             inputRulesXML.Add(key, xmlValue);
@@ -308,16 +308,16 @@ namespace ExcelReading
     [Serializable]
     public class Parameter : IComparer
     {
-        private string _field1;
+        private string _field;
         private string _criteria1;
         private string _criteria2;
         private string _criteria3;
-        private bool _isRequired1;       
+        private bool _isRequired;       
 
         public string Field
         {
-            get { return _field1; }
-            set { _field1 = value; }
+            get { return _field; }
+            set { _field = value; }
         }
 
         public string Criteria1
@@ -340,8 +340,8 @@ namespace ExcelReading
 
         public bool IsRequired
         {
-            get { return this._isRequired1; }
-            set { this._isRequired1 = value; }
+            get { return this._isRequired; }
+            set { this._isRequired = value; }
         }
 
         #region IComparer Members

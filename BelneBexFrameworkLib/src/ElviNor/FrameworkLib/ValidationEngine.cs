@@ -103,10 +103,10 @@ namespace ElviNor.FrameworkLib
                 // Property names and values of the caller's object are captured once, before any
                 // rule runs.
                 Type t = paramObj.GetType();
-                PropertyInfo[] p1 = t.GetProperties();
-                PropertyInfo p2 = t.GetProperty("IsRequired");
+                PropertyInfo[] paramProperties = t.GetProperties();
+                PropertyInfo isRequiredProperty = t.GetProperty("IsRequired");
 
-                foreach (PropertyInfo p in p1)
+                foreach (PropertyInfo p in paramProperties)
                     paramObjDictionary.Add(p.Name, Convert.ToString(p.GetValue(paramObj, null)));
 
                 IDictionary<string, string> ruleHelperDictionary = new Dictionary<string, string>();
@@ -136,13 +136,13 @@ namespace ElviNor.FrameworkLib
                             ruleAttributes.Add(ruleKey, ruleValue);
 
                             t = returnObject.GetType();
-                            PropertyInfo[] p4 = t.GetProperties();
+                            PropertyInfo[] returnProperties = t.GetProperties();
 
-                            foreach (PropertyInfo p3 in p4)
+                            foreach (PropertyInfo property in returnProperties)
                             {
                                 // The match is case-sensitive, so a key that names no property is
                                 // skipped but is still recorded for placeholder substitution.
-                                if (Convert.ToString(p3.Name).Equals(Convert.ToString(ruleKey)))
+                                if (Convert.ToString(property.Name).Equals(Convert.ToString(ruleKey)))
                                 {
                                     if (Convert.ToString(datatype).ToUpper().Equals("STRING"))
                                     {
@@ -152,11 +152,11 @@ namespace ElviNor.FrameworkLib
                                             {
                                                 // An empty string input clears the property to null
                                                 // rather than to an empty string.
-                                                p3.SetValue(returnObject, null, null);
+                                                property.SetValue(returnObject, null, null);
                                             }
                                             else
                                             {
-                                                p3.SetValue(returnObject, ruleValue.ToString(), null);                                                    
+                                                property.SetValue(returnObject, ruleValue.ToString(), null);                                                    
                                             }
                                         }
                                         else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
@@ -164,7 +164,7 @@ namespace ElviNor.FrameworkLib
                                             // The raw text, which may hold placeholders, is set
                                             // before the evaluated value is recorded; only the
                                             // recorded value reaches the caller.
-                                            p3.SetValue(returnObject, ruleValue.ToString(), null);
+                                            property.SetValue(returnObject, ruleValue.ToString(), null);
                                             if (Convert.ToBoolean(derived))
                                             {
                                                 StringBuilder strBuild = new StringBuilder();
@@ -180,13 +180,13 @@ namespace ElviNor.FrameworkLib
                                                 }
                                                 // Entries are stored as "value|datatype" and split
                                                 // at the last '|' later.
-                                                ruleOutputAttributes.Add(p3.Name, 
+                                                ruleOutputAttributes.Add(property.Name, 
                                                     Convert.ToString(ValidationEngine<T>.EvaluateExpression(strBuild.ToString())) 
                                                                 + "|" + datatype);
                                             }
                                             else
                                             {
-                                                ruleOutputAttributes.Add(p3.Name, ruleValue.ToString() + "|" + datatype);
+                                                ruleOutputAttributes.Add(property.Name, ruleValue.ToString() + "|" + datatype);
                                             }
                                         }
                                     }
@@ -197,15 +197,15 @@ namespace ElviNor.FrameworkLib
                                         {
                                             if (!string.IsNullOrEmpty(ruleValue))
                                             {
-                                                p3.SetValue(returnObject, Convert.ToBoolean(ruleValue), null);
+                                                property.SetValue(returnObject, Convert.ToBoolean(ruleValue), null);
                                             }  
                                         }
                                         else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
                                         {
                                             if (!string.IsNullOrEmpty(ruleValue))
                                             {
-                                                p3.SetValue(returnObject, Convert.ToBoolean(ruleValue), null);
-                                                ruleOutputAttributes.Add(p3.Name, ruleValue.ToString() + "|" + datatype); 
+                                                property.SetValue(returnObject, Convert.ToBoolean(ruleValue), null);
+                                                ruleOutputAttributes.Add(property.Name, ruleValue.ToString() + "|" + datatype); 
                                             }
                                         }
                                     }
@@ -214,7 +214,7 @@ namespace ElviNor.FrameworkLib
                                     {
                                         if (Convert.ToString(direction).ToUpper().Equals("INPUT"))
                                         {
-                                            p3.SetValue(returnObject, Convert.ToDouble(ruleValue), null);                                            
+                                            property.SetValue(returnObject, Convert.ToDouble(ruleValue), null);                                            
                                         }
                                         else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
                                         {
@@ -228,12 +228,12 @@ namespace ElviNor.FrameworkLib
                                                 }
                                                 // For DOUBLE and INT the substituted text is evaluated
                                                 // as for STRING; the raw text is no number to set.
-                                                ruleOutputAttributes.Add(p3.Name, ValidationEngine<T>.EvaluateExpression(strBuild.ToString()) + "|" + datatype);
+                                                ruleOutputAttributes.Add(property.Name, ValidationEngine<T>.EvaluateExpression(strBuild.ToString()) + "|" + datatype);
                                             }
                                             else
                                             {
-                                                p3.SetValue(returnObject, Convert.ToDouble(ruleValue), null);
-                                                ruleOutputAttributes.Add(p3.Name, ruleValue.ToString() + "|" + datatype);
+                                                property.SetValue(returnObject, Convert.ToDouble(ruleValue), null);
+                                                ruleOutputAttributes.Add(property.Name, ruleValue.ToString() + "|" + datatype);
                                             }
                                         }
                                     }
@@ -242,7 +242,7 @@ namespace ElviNor.FrameworkLib
                                     {
                                         if (Convert.ToString(direction).ToUpper().Equals("INPUT"))
                                         {
-                                            p3.SetValue(returnObject, Convert.ToInt32(ruleValue), null);                                            
+                                            property.SetValue(returnObject, Convert.ToInt32(ruleValue), null);                                            
                                         }
                                         else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
                                         {
@@ -254,12 +254,12 @@ namespace ElviNor.FrameworkLib
                                                 {
                                                     strBuild.Replace("#" + dic.Key + "#", dic.Value);
                                                 }
-                                                ruleOutputAttributes.Add(p3.Name, ValidationEngine<T>.EvaluateExpression(strBuild.ToString()) + "|" + datatype);
+                                                ruleOutputAttributes.Add(property.Name, ValidationEngine<T>.EvaluateExpression(strBuild.ToString()) + "|" + datatype);
                                             }
                                             else
                                             {
-                                                p3.SetValue(returnObject, Convert.ToInt32(ruleValue), null);
-                                                ruleOutputAttributes.Add(p3.Name, ruleValue.ToString() + "|" + datatype);
+                                                property.SetValue(returnObject, Convert.ToInt32(ruleValue), null);
+                                                ruleOutputAttributes.Add(property.Name, ruleValue.ToString() + "|" + datatype);
                                             }
                                         }
                                     }
@@ -268,12 +268,12 @@ namespace ElviNor.FrameworkLib
                                     {
                                         if (Convert.ToString(direction).ToUpper().Equals("INPUT"))
                                         {
-                                            p3.SetValue(returnObject, Convert.ToDateTime(ruleValue), null);                                            
+                                            property.SetValue(returnObject, Convert.ToDateTime(ruleValue), null);                                            
                                         }
                                         else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
                                         {
-                                            p3.SetValue(returnObject, Convert.ToDateTime(ruleValue), null);
-                                            ruleOutputAttributes.Add(p3.Name, ruleValue.ToString() + "|" + datatype);
+                                            property.SetValue(returnObject, Convert.ToDateTime(ruleValue), null);
+                                            ruleOutputAttributes.Add(property.Name, ruleValue.ToString() + "|" + datatype);
                                         }
                                     }
 
@@ -286,13 +286,13 @@ namespace ElviNor.FrameworkLib
 
                                         if (Convert.ToString(direction).ToUpper().Equals("INPUT"))
                                         {
-                                            p3.SetValue(returnObject, items, null);                                            
+                                            property.SetValue(returnObject, items, null);                                            
                                         }
                                         else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
                                         {
-                                            p3.SetValue(returnObject, items, null);
+                                            property.SetValue(returnObject, items, null);
                                             // The value is written back later as a list of it.
-                                            ruleOutputAttributes.Add(p3.Name, ruleValue + "|" + datatype);
+                                            ruleOutputAttributes.Add(property.Name, ruleValue + "|" + datatype);
                                         }
                                     }
                                 }
@@ -317,34 +317,34 @@ namespace ElviNor.FrameworkLib
                                 foreach (KeyValuePair<string, string> d in ruleOutputAttributes)
                                 {
                                     // Index 0 holds the value and index 1 holds the datatype.
-                                    List<string> outputDict = new List<string> { d.Value.Substring(0, d.Value.LastIndexOf('|')), d.Value.Substring(d.Value.LastIndexOf('|') + 1) };
-                                    foreach (PropertyInfo p in p1)
+                                    List<string> valueAndType = new List<string> { d.Value.Substring(0, d.Value.LastIndexOf('|')), d.Value.Substring(d.Value.LastIndexOf('|') + 1) };
+                                    foreach (PropertyInfo p in paramProperties)
                                     {
                                         if (Convert.ToString(p.Name).Equals(Convert.ToString(d.Key)))
                                         {
-                                            if (Convert.ToString(outputDict[1]).ToUpper().Equals("BOOLEAN"))
+                                            if (Convert.ToString(valueAndType[1]).ToUpper().Equals("BOOLEAN"))
                                             {
-                                                p.SetValue(paramObj, Convert.ToBoolean(outputDict[0].ToString()), null);
+                                                p.SetValue(paramObj, Convert.ToBoolean(valueAndType[0].ToString()), null);
                                             }
-                                            else if (Convert.ToString(outputDict[1]).ToUpper().Equals("STRING"))
+                                            else if (Convert.ToString(valueAndType[1]).ToUpper().Equals("STRING"))
                                             {
-                                                p.SetValue(paramObj, Convert.ToString(outputDict[0].ToString()), null);
+                                                p.SetValue(paramObj, Convert.ToString(valueAndType[0].ToString()), null);
                                             }
-                                            else if (Convert.ToString(outputDict[1]).ToUpper().Equals("DOUBLE"))
+                                            else if (Convert.ToString(valueAndType[1]).ToUpper().Equals("DOUBLE"))
                                             {
-                                                p.SetValue(paramObj, Convert.ToDouble(outputDict[0].ToString()), null);
+                                                p.SetValue(paramObj, Convert.ToDouble(valueAndType[0].ToString()), null);
                                             }
-                                            else if (Convert.ToString(outputDict[1]).ToUpper().Equals("DATETIME"))
+                                            else if (Convert.ToString(valueAndType[1]).ToUpper().Equals("DATETIME"))
                                             {
-                                                p.SetValue(paramObj, Convert.ToDateTime(outputDict[0].ToString()), null);
+                                                p.SetValue(paramObj, Convert.ToDateTime(valueAndType[0].ToString()), null);
                                             }
-                                            else if (Convert.ToString(outputDict[1]).ToUpper().Equals("INT"))
+                                            else if (Convert.ToString(valueAndType[1]).ToUpper().Equals("INT"))
                                             {
-                                                p.SetValue(paramObj, Convert.ToInt32(outputDict[0].ToString()), null);
+                                                p.SetValue(paramObj, Convert.ToInt32(valueAndType[0].ToString()), null);
                                             }
-                                            else if (Convert.ToString(outputDict[1]).ToUpper().Equals("LIST<OBJECT>"))
+                                            else if (Convert.ToString(valueAndType[1]).ToUpper().Equals("LIST<OBJECT>"))
                                             {
-                                                p.SetValue(paramObj, new List<Object> { outputDict[0] }, null);
+                                                p.SetValue(paramObj, new List<Object> { valueAndType[0] }, null);
                                             }
                                         }
                                     }

@@ -211,7 +211,7 @@ namespace ElviNor.BizRuleCreator
         }
         private void btnBrowse_Click(object sender, EventArgs e)
         {
-            ExecuteRxcelFileDialog();
+            ExecuteExcelFileDialog();
         }
 
         private void PrepareFileDialog()
@@ -234,7 +234,7 @@ namespace ElviNor.BizRuleCreator
             }
         }
 
-        private void ExecuteRxcelFileDialog()
+        private void ExecuteExcelFileDialog()
         {
             try
             {

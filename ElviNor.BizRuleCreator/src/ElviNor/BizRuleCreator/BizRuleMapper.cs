@@ -113,20 +113,20 @@ namespace ElviNor.BizRuleCreator
                 XmlDocument doc = new XmlDocument();
                 XmlDeclaration xmldecl;
                 xmldecl = doc.CreateXmlDeclaration("1.0", "utf-8", null);
-                XmlElement root1 = doc.CreateElement("Types");
+                XmlElement root = doc.CreateElement("Types");
                 doc.InsertBefore(xmldecl, doc.DocumentElement);
-                doc.AppendChild(root1);
+                doc.AppendChild(root);
 
                 XmlElement rulesetName = doc.CreateElement("RuleSetName");
                 rulesetName.SetAttribute("text", objRuleset.RulesetName);
-                root1.AppendChild(rulesetName);
+                root.AppendChild(rulesetName);
                 XmlElement rulesetDescription = doc.CreateElement("RuleSetDescription");
                 rulesetDescription.SetAttribute("text", objRuleset.RulesetDescription);
-                root1.AppendChild(rulesetDescription);
+                root.AppendChild(rulesetDescription);
 
                 XmlElement RuleSetClass = doc.CreateElement("RuleSetClass");
                 RuleSetClass.SetAttribute("name", objRuleset.RulesetAttributeClassName);
-                root1.AppendChild(RuleSetClass);
+                root.AppendChild(RuleSetClass);
 
                 List<int> columns = new List<int>();
                 XmlElement fields = doc.CreateElement("Fields");
@@ -183,12 +183,12 @@ namespace ElviNor.BizRuleCreator
                         // This flag is true when the value is not TRUE, FALSE, YES or NO in any
                         // letter case. The negation below therefore tags exactly those four words
                         // as boolean. Any other value keeps the type from the header.
-                        bool blnBooleanType = !(ds.Tables[0].Rows[i][j].ToString().ToUpper().Equals("TRUE")
+                        bool blnKeepsHeaderType = !(ds.Tables[0].Rows[i][j].ToString().ToUpper().Equals("TRUE")
                                                 || ds.Tables[0].Rows[i][j].ToString().ToUpper().Equals("FALSE")
                                                 || ds.Tables[0].Rows[i][j].ToString().ToUpper().Equals("YES")
                                                 || ds.Tables[0].Rows[i][j].ToString().ToUpper().Equals("NO"));
 
-                        if (!blnBooleanType)
+                        if (!blnKeepsHeaderType)
                         {
                             data.SetAttribute("datatype", "boolean");
 

@@ -268,7 +268,6 @@ namespace ElviNor.BizRuleCreator
                 }
 
                 string datatype = string.Empty;
-                string key = string.Empty;
                 string directionattr = string.Empty;
                 string newValue = string.Empty;
                 // New rules are always appended to the first RuleSet in the file.
@@ -290,14 +289,14 @@ namespace ElviNor.BizRuleCreator
                         // parts throws ArgumentOutOfRangeException.
                         IList<string> dataValues = dicInodes.Value.Split('|');
                         newValue = dataValues[0];
-                        key = dataValues[1];
+                        datatype = dataValues[1];
                         directionattr = dataValues[2];
 
                         XmlElement childDataNodeElement = doc.CreateElement("data");
 
                         childDataNodeElement.SetAttribute("key", dicInodes.Key);
                         childDataNodeElement.SetAttribute("operator", "EQUALS");
-                        childDataNodeElement.SetAttribute("datatype", key);
+                        childDataNodeElement.SetAttribute("datatype", datatype);
                         childDataNodeElement.SetAttribute("value", newValue);
                         // The direction is cut from the type row's "<type> (<direction>)", which
                         // ends in ":null" when the field allows null, so it reads
@@ -381,7 +380,7 @@ namespace ElviNor.BizRuleCreator
             }
         }
 
-        public bool UpdateBelneBexData2(string belneBexFile, string ruleID, string keyField, string oldValue, string newValue)
+        public bool UpdateBelneBexData(string belneBexFile, string ruleID, string keyField, string oldValue, string newValue)
         {
             try
             {
@@ -423,7 +422,7 @@ namespace ElviNor.BizRuleCreator
          * This would allow for batch updates instead of single updates.
          * 
          * ********************************************************************************/
-        public bool UpdateBelneBexData3(string belneBexFile, List<BelneBexAttributeObject> objRuleXAttributeList)
+        public bool UpdateBelneBexData(string belneBexFile, List<BelneBexAttributeObject> objRuleXAttributeList)
         {
             try
             {

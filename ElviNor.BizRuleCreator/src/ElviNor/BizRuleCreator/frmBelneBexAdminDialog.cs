@@ -225,7 +225,7 @@ namespace ElviNor.BizRuleCreator
 
             // This is the row for "Add OR Condition". It starts at 0, the type row, so the link
             // stays disabled until a rule row header is clicked.
-            iClickedRowIndex = 0;
+            clickedRowHeaderIndex = 0;
             lblLnkAddOrCondition.Enabled = false;
         }
 
@@ -981,7 +981,7 @@ namespace ElviNor.BizRuleCreator
                     else if (!row.Cells[0].Value.ToString().ToUpper().Trim().Equals("RULEID"))
                     {
                         objXmlRecord = new XMLRecordGenerator();
-                        objXmlRecord.UpdateBelneBexData3(belneBexFileName, RuleXAttributeList);
+                        objXmlRecord.UpdateBelneBexData(belneBexFileName, RuleXAttributeList);
                     }
                 }
             }
@@ -1100,26 +1100,26 @@ namespace ElviNor.BizRuleCreator
         private void lblLnkAddOrCondition_Click(object sender, EventArgs e)
         {
             // Rows are renumbered right after the insert, so IDs stay consecutive in grid order.
-            dgvRulesetManagement.Rows.Insert(iClickedRowIndex + 1);
+            dgvRulesetManagement.Rows.Insert(clickedRowHeaderIndex + 1);
             ReCalculateRuleIDSequence();
             Action = BelneBexActionEnum.RULXADD;
             // The inserted row follows the clicked row and is labelled "OR" in its header.
             // RowLeave later reads that label to choose the add action.
-            dgvRulesetManagement.Rows[iClickedRowIndex+1].HeaderCell.Value = "OR";
-            int newRowIndex = iClickedRowIndex + 1;
+            dgvRulesetManagement.Rows[clickedRowHeaderIndex+1].HeaderCell.Value = "OR";
+            int newRowIndex = clickedRowHeaderIndex + 1;
             NewAddedRowIndex = newRowIndex;
             // The condition is saved as a new rule under the next free ID, the last one of the
             // renumbered grid.
             NewRuleID = Convert.ToString(dgvRulesetManagement.Rows[dgvRulesetManagement.Rows.Count - 2].Cells["RuleID"].Value);
         }
 
-        int iClickedRowIndex = 0;
+        int clickedRowHeaderIndex = 0;
         private void dgvRulesetManagement_RowHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            iClickedRowIndex = e.RowIndex;
+            clickedRowHeaderIndex = e.RowIndex;
 
             // An OR condition can only follow a real rule, never the type row at index 0.
-            if (iClickedRowIndex > 0)
+            if (clickedRowHeaderIndex > 0)
             {
                 lblLnkAddOrCondition.Enabled = true;
             }
