@@ -33,7 +33,7 @@ namespace ExcelImporterConsole
         {
             for (int colIndex = 0; colIndex < ds.Tables[0].Columns.Count; colIndex++)
             {
-                string RuleParameterName = ds.Tables[0].Columns[colIndex].Caption.ToString().Replace(" ", "").Trim();
+                string RuleParameterName = ds.Tables[0].Columns[colIndex].Caption.Replace(" ", "").Trim();
             }
         }
 
@@ -63,7 +63,7 @@ namespace ExcelImporterConsole
                     // The key is the column caption with all spaces removed, so "Rule Name"
                     // becomes "RuleName"; two captions that differ only by spaces give the same
                     // key.
-                    dataNode.SetAttribute("key", ds.Tables[0].Columns[colIndex].Caption.ToString().Replace(" ", "").Trim());
+                    dataNode.SetAttribute("key", ds.Tables[0].Columns[colIndex].Caption.Replace(" ", "").Trim());
                     dataNode.SetAttribute("operator", "EQUALS");
                     dataNode.SetAttribute("value", ds.Tables[0].Rows[rowIndex][colIndex].ToString());
                     dataNode.SetAttribute("direction", "input");
@@ -93,8 +93,8 @@ namespace ExcelImporterConsole
             Console.WriteLine("===================================================================");
             // The header assumes at least four columns: fewer throws, which the catch in Main
             // reports as a message, and columns past the fourth are not shown in the header.
-            Console.WriteLine(ds.Tables[0].Columns[0].Caption.ToString().Replace(" ", "").Trim() + "\t" + ds.Tables[0].Columns[1].Caption.ToString().Replace(" ", "").Trim() + "\t"
-            + ds.Tables[0].Columns[2].Caption.ToString().Replace(" ", "").Trim() + "\t" + ds.Tables[0].Columns[3].Caption.ToString().Replace(" ", "").Trim());
+            Console.WriteLine(ds.Tables[0].Columns[0].Caption.Replace(" ", "").Trim() + "\t" + ds.Tables[0].Columns[1].Caption.Replace(" ", "").Trim() + "\t"
+            + ds.Tables[0].Columns[2].Caption.Replace(" ", "").Trim() + "\t" + ds.Tables[0].Columns[3].Caption.Replace(" ", "").Trim());
 
             Console.WriteLine("===================================================================");
             for (int iCount = 0; iCount < ds.Tables[0].Rows.Count; iCount++)
@@ -107,9 +107,9 @@ namespace ExcelImporterConsole
                 Console.WriteLine();
             }
             Console.WriteLine();
-            Console.WriteLine(ds.GetXml().ToString());
+            Console.WriteLine(ds.GetXml());
             Console.WriteLine();
-            Console.WriteLine(ds.GetXmlSchema().ToString());
+            Console.WriteLine(ds.GetXmlSchema());
             Console.WriteLine();
         }
     }

@@ -63,7 +63,7 @@ namespace ExcelReading
                         {
                             foreach (PropertyInfo pis in p)
                             {
-                                if ((Convert.ToString(pi.Name).Equals(Convert.ToString(pis.Name))))
+                                if (pi.Name.Equals(pis.Name))
                                 {
                                     // Two null values count as equal, and a null against a value
                                     // as a mismatch.

@@ -116,25 +116,25 @@ namespace ExcelReading
                             foreach (PropertyInfo property in outPutProperties)
                             {
                                 // The key must match the property name exactly, including case.
-                                if ((Convert.ToString(property.Name).Equals(Convert.ToString(key))))
+                                if (property.Name.Equals(key))
                                 {
 
                                     // The datatype and direction checks ignore case; any other
                                     // datatype or direction leaves the property untouched.
-                                    if ((Convert.ToString(dataType)).ToUpper().Equals("STRING"))
+                                    if (dataType.ToUpper().Equals("STRING"))
                                     {
-                                        if ((Convert.ToString(direction)).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
-                                            property.SetValue(outPutData, value.ToString(), null);
+                                            property.SetValue(outPutData, value, null);
 
                                         }
-                                        else if ((Convert.ToString(direction)).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
-                                            property.SetValue(outPutData, value.ToString(), null);
+                                            property.SetValue(outPutData, value, null);
                                             // The value and its type are stored together, for
                                             // example "12.5|DOUBLE", and split again at the last
                                             // '|' when written back.
-                                            lav = value.ToString() + "|" + dataType;
+                                            lav = value + "|" + dataType;
                                             // Only output values are kept here, for copying onto
                                             // the caller's object once a rule matches.
                                             output.Add(property.Name, lav);
@@ -142,60 +142,60 @@ namespace ExcelReading
 
                                     }
 
-                                    if ((Convert.ToString(dataType)).ToUpper().Equals("BOOLEAN"))
+                                    if (dataType.ToUpper().Equals("BOOLEAN"))
                                     {
-                                        if ((Convert.ToString(direction)).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
                                             property.SetValue(outPutData, Convert.ToBoolean(value), null);
                                         }
-                                        else if ((Convert.ToString(direction)).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             property.SetValue(outPutData, Convert.ToBoolean(value), null);
-                                            lav = value.ToString() + "|" + dataType;
+                                            lav = value + "|" + dataType;
                                             output.Add(property.Name, lav);
                                         }
                                     }
 
-                                    if ((Convert.ToString(dataType)).ToUpper().Equals("DOUBLE"))
+                                    if (dataType.ToUpper().Equals("DOUBLE"))
                                     {
-                                        if ((Convert.ToString(direction)).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
                                             property.SetValue(outPutData, Convert.ToDouble(value), null);
                                         }
-                                        else if ((Convert.ToString(direction)).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             property.SetValue(outPutData, Convert.ToDouble(value), null);
-                                            lav = value.ToString() + "|" + dataType;
+                                            lav = value + "|" + dataType;
                                             output.Add(property.Name, lav);
                                         }
                                     }
 
-                                    if ((Convert.ToString(dataType)).ToUpper().Equals("INT"))
+                                    if (dataType.ToUpper().Equals("INT"))
                                     {
-                                        if ((Convert.ToString(direction)).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
                                             property.SetValue(outPutData, Convert.ToInt32(value), null);
                                         }
-                                        else if ((Convert.ToString(direction)).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             property.SetValue(outPutData, Convert.ToInt32(value), null);
-                                            lav = value.ToString() + "|" + dataType;
+                                            lav = value + "|" + dataType;
                                             output.Add(property.Name, lav);
                                         }
                                     }
-                                    if ((Convert.ToString(dataType)).ToUpper().Equals("DATETIME"))
+                                    if (dataType.ToUpper().Equals("DATETIME"))
                                     {
-                                        if ((Convert.ToString(direction)).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
                                             // Date and number parsing follow the current culture,
                                             // so the same rule file can read differently on other
                                             // machines.
                                             property.SetValue(outPutData, Convert.ToDateTime(value), null);
                                         }
-                                        else if ((Convert.ToString(direction)).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             property.SetValue(outPutData, Convert.ToDateTime(value), null);
-                                            lav = value.ToString() + "|" + dataType;
+                                            lav = value + "|" + dataType;
                                             output.Add(property.Name, lav);
                                         }
                                     }
@@ -207,7 +207,7 @@ namespace ExcelReading
                         // Calls the Equals of T itself, not the wrapper built just above; rule
                         // matching only works if T overrides Equals to compare its input
                         // properties.
-                        if (Convert.ToBoolean(paramObj.Equals(outPutData)))
+                        if (paramObj.Equals(outPutData))
                         {
                             // Each output carries its own datatype, so the outputs are written
                             // whatever the type of the rule's last element.
@@ -215,31 +215,31 @@ namespace ExcelReading
                             {
                                 foreach (KeyValuePair<string, string> item in output)
                                 {
-                                    string s = item.Value.ToString();
+                                    string s = item.Value;
                                     var valueAndType = new[] { s.Substring(0, s.LastIndexOf('|')), s.Substring(s.LastIndexOf('|') + 1) };
                                     foreach (PropertyInfo paramProperty in paramProperties)
                                     {
-                                        if ((Convert.ToString(paramProperty.Name).Equals(Convert.ToString(item.Key))))
+                                        if (paramProperty.Name.Equals(item.Key))
                                         {
-                                            if ((Convert.ToString(valueAndType[1])).ToUpper().Equals("BOOLEAN"))
+                                            if (valueAndType[1].ToUpper().Equals("BOOLEAN"))
                                             {
-                                                paramProperty.SetValue(paramObj, Convert.ToBoolean(valueAndType[0].ToString()), null);
+                                                paramProperty.SetValue(paramObj, Convert.ToBoolean(valueAndType[0]), null);
                                             }
-                                            else if ((Convert.ToString(valueAndType[1])).ToUpper().Equals("STRING"))
+                                            else if (valueAndType[1].ToUpper().Equals("STRING"))
                                             {
-                                                paramProperty.SetValue(paramObj, Convert.ToString(valueAndType[0].ToString()), null);
+                                                paramProperty.SetValue(paramObj, valueAndType[0], null);
                                             }
-                                            else if ((Convert.ToString(valueAndType[1])).ToUpper().Equals("DOUBLE"))
+                                            else if (valueAndType[1].ToUpper().Equals("DOUBLE"))
                                             {
-                                                paramProperty.SetValue(paramObj, Convert.ToDouble(valueAndType[0].ToString()), null);
+                                                paramProperty.SetValue(paramObj, Convert.ToDouble(valueAndType[0]), null);
                                             }
-                                            else if ((Convert.ToString(valueAndType[1])).ToUpper().Equals("DATETIME"))
+                                            else if (valueAndType[1].ToUpper().Equals("DATETIME"))
                                             {
-                                                paramProperty.SetValue(paramObj, Convert.ToDateTime(valueAndType[0].ToString()), null);
+                                                paramProperty.SetValue(paramObj, Convert.ToDateTime(valueAndType[0]), null);
                                             }
-                                            else if ((Convert.ToString(valueAndType[1])).ToUpper().Equals("INT"))
+                                            else if (valueAndType[1].ToUpper().Equals("INT"))
                                             {
-                                                paramProperty.SetValue(paramObj, Convert.ToInt32(valueAndType[0].ToString()), null);
+                                                paramProperty.SetValue(paramObj, Convert.ToInt32(valueAndType[0]), null);
                                             }
                                         }
                                     }

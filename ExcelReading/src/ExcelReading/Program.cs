@@ -177,7 +177,7 @@ namespace ExcelReading
 
             foreach (KeyValuePair<string, string> _pairObj in dicParameterObj)
             {
-                Console.WriteLine("Key: {0} Value: {1}", _pairObj.Key, _pairObj.Value.ToString());
+                Console.WriteLine("Key: {0} Value: {1}", _pairObj.Key, _pairObj.Value);
             }
 
             #endregion
@@ -214,29 +214,29 @@ namespace ExcelReading
                         // "input" and "output" are ignored as well.
                         foreach (var propertyInfo in resultSetProperties)
                         {
-                            if (Convert.ToString(propertyInfo.Name).Equals(Convert.ToString(nodes.Current.Name)))
+                            if (propertyInfo.Name.Equals(nodes.Current.Name))
                             {
-                                if (Convert.ToString(dataType).Equals("string"))
+                                if (dataType.Equals("string"))
                                 {
-                                    if (Convert.ToString(direction).Equals("input"))
+                                    if (direction.Equals("input"))
                                     {
-                                        propertyInfo.SetValue(objXML, value.ToString(), null);
-                                        Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value.ToString());
+                                        propertyInfo.SetValue(objXML, value, null);
+                                        Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value);
                                     }
-                                    else if (Convert.ToString(direction).Equals("output"))
+                                    else if (direction.Equals("output"))
                                     {
-                                        propertyInfo.SetValue(objXML, value.ToString(), null);
+                                        propertyInfo.SetValue(objXML, value, null);
 
                                         // Same uniqueness rule as above: two output elements with
                                         // the same name in one rule make Add throw.
-                                        dicOutputObj.Add(propertyInfo.Name, value.ToString());
+                                        dicOutputObj.Add(propertyInfo.Name, value);
 
-                                        Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value.ToString());
+                                        Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value);
                                     }
                                 }
-                                if (Convert.ToString(dataType).Equals("boolean"))
+                                if (dataType.Equals("boolean"))
                                 {
-                                    if (Convert.ToString(direction).Equals("input"))
+                                    if (direction.Equals("input"))
                                     {
                                         // Convert.ToBoolean accepts only "True" or "False", in any
                                         // case, with surrounding whitespace allowed. Any other
@@ -244,15 +244,15 @@ namespace ExcelReading
                                         // yields an empty string, which also throws.
                                         propertyInfo.SetValue(objXML, Convert.ToBoolean(value), null);
 
-                                        Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value.ToString());
+                                        Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value);
                                     }
-                                    else if (Convert.ToString(direction).Equals("output"))
+                                    else if (direction.Equals("output"))
                                     {
                                         propertyInfo.SetValue(objXML, Convert.ToBoolean(value), null);
 
-                                        dicOutputObj.Add(propertyInfo.Name, value.ToString());
+                                        dicOutputObj.Add(propertyInfo.Name, value);
 
-                                        Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value.ToString());
+                                        Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value);
                                     }
                                 }
                             }
@@ -277,7 +277,7 @@ namespace ExcelReading
                         {
                             foreach (var propertyInfo in properties)
                             {
-                                if (Convert.ToString(propertyInfo.Name).Equals(Convert.ToString(pairOutput.Key)))
+                                if (propertyInfo.Name.Equals(pairOutput.Key))
                                 {
                                     propertyInfo.SetValue(paramObj, Convert.ChangeType(pairOutput.Value, propertyInfo.PropertyType), null);
                                 }
@@ -340,7 +340,7 @@ namespace ExcelReading
 
             foreach (KeyValuePair<string, string> _pairObj in dicParameterObj)
             {
-                Console.WriteLine("Key: {0} Value: {1}", _pairObj.Key, _pairObj.Value.ToString());
+                Console.WriteLine("Key: {0} Value: {1}", _pairObj.Key, _pairObj.Value);
             }
 
             #endregion
@@ -370,40 +370,40 @@ namespace ExcelReading
                         #region will be extended to different properties
                         foreach (var propertyInfo in resultSetProperties)
                         {
-                            if (Convert.ToString(propertyInfo.Name).Equals(Convert.ToString(nodes.Current.Name)))
+                            if (propertyInfo.Name.Equals(nodes.Current.Name))
                             {
-                                if (Convert.ToString(dataType).Equals("string"))
+                                if (dataType.Equals("string"))
                                 {
-                                    if (Convert.ToString(direction).Equals("input"))
+                                    if (direction.Equals("input"))
                                     {
-                                        propertyInfo.SetValue(objXML, value.ToString(), null);
-                                        Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value.ToString());
+                                        propertyInfo.SetValue(objXML, value, null);
+                                        Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value);
                                     }
-                                    else if (Convert.ToString(direction).Equals("output"))
+                                    else if (direction.Equals("output"))
                                     {
-                                        propertyInfo.SetValue(objXML, value.ToString(), null);
+                                        propertyInfo.SetValue(objXML, value, null);
 
                                         // Kept for the caller's object until the rule's inputs
                                         // are compared.
-                                        dicOutputObj.Add(propertyInfo.Name, value.ToString());
-                                        Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value.ToString());
+                                        dicOutputObj.Add(propertyInfo.Name, value);
+                                        Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value);
                                     }
                                 }
-                                if (Convert.ToString(dataType).Equals("boolean"))
+                                if (dataType.Equals("boolean"))
                                 {
-                                    if (Convert.ToString(direction).Equals("input"))
+                                    if (direction.Equals("input"))
                                     {
                                         propertyInfo.SetValue(objXML, Convert.ToBoolean(value), null);
 
-                                        Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value.ToString());
+                                        Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value);
                                     }
-                                    else if (Convert.ToString(direction).Equals("output"))
+                                    else if (direction.Equals("output"))
                                     {
                                         propertyInfo.SetValue(objXML, Convert.ToBoolean(value), null);
 
                                         dicOutputObj.Add(propertyInfo.Name, Convert.ToBoolean(value));
 
-                                        Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value.ToString());
+                                        Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propertyInfo.Name, value);
                                     }
                                 }
                             }
@@ -423,7 +423,7 @@ namespace ExcelReading
                         {
                             foreach (var property in properties)
                             {
-                                if (Convert.ToString(property.Name).Equals(pairOutput.Key))
+                                if (property.Name.Equals(pairOutput.Key))
                                 {
                                     property.SetValue(paramObj, pairOutput.Value, null);
                                 }

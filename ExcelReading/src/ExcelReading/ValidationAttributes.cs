@@ -64,7 +64,7 @@ namespace ExcelReading
                         foreach (PropertyInfo item in props)
                         {
                             // Check if the source field matches with the instance field
-                            if (Convert.ToString(prop.Name).Equals(Convert.ToString(item.Name)))
+                            if (prop.Name.Equals(item.Name))
                             {
 
                                 // object.Equals handles the case where both values are null, and

@@ -71,7 +71,7 @@ namespace ExcelReading
 
                 foreach (KeyValuePair<string, string> kvp in inputRules)
                 {
-                    Console.WriteLine("Key: {0} Value: {1}", kvp.Key, kvp.Value.ToString());
+                    Console.WriteLine("Key: {0} Value: {1}", kvp.Key, kvp.Value);
                 }
 
                 // Iterate through the XML
@@ -107,92 +107,92 @@ namespace ExcelReading
                             foreach (PropertyInfo propObjXMLItem in propObjXML)
                             {
                                 // Check if the source field matches XML field
-                                if (Convert.ToString(propObjXMLItem.Name).Equals(Convert.ToString(key)))
+                                if (propObjXMLItem.Name.Equals(key))
                                 {
                                     // The datatype comparison ignores case, but only STRING,
                                     // BOOLEAN, DOUBLE, INT and DATETIME are recognised. Any other
                                     // datatype is skipped without an error.
-                                    if (Convert.ToString(inputDataType).ToUpper().Equals("STRING"))
+                                    if (inputDataType.ToUpper().Equals("STRING"))
                                     {
                                         // Check the direction
-                                        if (Convert.ToString(direction).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
                                             // Set the values to the instance
-                                            propObjXMLItem.SetValue(objXML, xmlValue.ToString(), null);
-                                            Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue.ToString());
+                                            propObjXMLItem.SetValue(objXML, xmlValue, null);
+                                            Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue);
                                         }
-                                        else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
-                                            propObjXMLItem.SetValue(objXML, xmlValue.ToString(), null);
+                                            propObjXMLItem.SetValue(objXML, xmlValue, null);
                                             // The output value is stored as "value|datatype", for
                                             // example "12.5|DOUBLE", so it can be converted again
                                             // when copied onto paramObj.
-                                            outputExpVal.Add(propObjXMLItem.Name, xmlValue.ToString() + "|" + inputDataType);
-                                            Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue.ToString());
+                                            outputExpVal.Add(propObjXMLItem.Name, xmlValue + "|" + inputDataType);
+                                            Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue);
 
                                         }
                                     }
 
-                                    if (Convert.ToString(inputDataType).ToUpper().Equals("BOOLEAN"))
+                                    if (inputDataType.ToUpper().Equals("BOOLEAN"))
                                     {
-                                        if (Convert.ToString(direction).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
                                             // Convert.ToBoolean accepts only "True" or "False" in
                                             // any case; other text throws FormatException, which
                                             // the catch below rethrows.
                                             propObjXMLItem.SetValue(objXML, Convert.ToBoolean(xmlValue), null);
-                                            Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue.ToString());
+                                            Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue);
                                         }
-                                        else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             propObjXMLItem.SetValue(objXML, Convert.ToBoolean(xmlValue), null);
-                                            outputExpVal.Add(propObjXMLItem.Name, xmlValue.ToString() + "|" + inputDataType);
-                                            Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue.ToString());
+                                            outputExpVal.Add(propObjXMLItem.Name, xmlValue + "|" + inputDataType);
+                                            Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue);
                                         }
                                     }
 
-                                    if (Convert.ToString(inputDataType).ToUpper().Equals("DOUBLE"))
+                                    if (inputDataType.ToUpper().Equals("DOUBLE"))
                                     {
-                                        if (Convert.ToString(direction).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
                                             propObjXMLItem.SetValue(objXML, Convert.ToDouble(xmlValue), null);
-                                            Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue.ToString());
+                                            Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue);
                                         }
-                                        else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             propObjXMLItem.SetValue(objXML, Convert.ToDouble(xmlValue), null);
-                                            outputExpVal.Add(propObjXMLItem.Name, xmlValue.ToString() + "|" + inputDataType);
-                                            Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue.ToString());
+                                            outputExpVal.Add(propObjXMLItem.Name, xmlValue + "|" + inputDataType);
+                                            Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue);
                                         }
                                     }
 
-                                    if (Convert.ToString(inputDataType).ToUpper().Equals("INT"))
+                                    if (inputDataType.ToUpper().Equals("INT"))
                                     {
-                                        if (Convert.ToString(direction).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
                                             propObjXMLItem.SetValue(objXML, Convert.ToInt32(xmlValue), null);
-                                            Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue.ToString());
+                                            Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue);
                                         }
-                                        else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             propObjXMLItem.SetValue(objXML, Convert.ToInt32(xmlValue), null);
-                                            outputExpVal.Add(propObjXMLItem.Name, xmlValue.ToString() + "|" + inputDataType);
-                                            Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue.ToString());
+                                            outputExpVal.Add(propObjXMLItem.Name, xmlValue + "|" + inputDataType);
+                                            Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue);
                                         }
                                     }
 
-                                    if (Convert.ToString(inputDataType).ToUpper().Equals("DATETIME"))
+                                    if (inputDataType.ToUpper().Equals("DATETIME"))
                                     {
-                                        if (Convert.ToString(direction).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
                                             propObjXMLItem.SetValue(objXML, Convert.ToDateTime(xmlValue), null);
-                                            Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue.ToString());
+                                            Console.WriteLine("INPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue);
                                         }
-                                        else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             propObjXMLItem.SetValue(objXML, Convert.ToDateTime(xmlValue), null);
-                                            outputExpVal.Add(propObjXMLItem.Name, xmlValue.ToString() + "|" + inputDataType);
-                                            Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue.ToString());
+                                            outputExpVal.Add(propObjXMLItem.Name, xmlValue + "|" + inputDataType);
+                                            Console.WriteLine("OUTPUT objXML Field Name: {0} Value set: {1}", propObjXMLItem.Name, xmlValue);
                                         }
                                     }
 
@@ -208,7 +208,7 @@ namespace ExcelReading
                         // Equals compares only properties marked Direction(Output = false), so
                         // output values in the rule have no effect on whether it matches. paramObj
                         // and objXML are both T, which passes the type check in Equals.
-                        if (Convert.ToBoolean(paramObj.Equals(objXML)))
+                        if (paramObj.Equals(objXML))
                         {
                             Console.WriteLine("Matched...");
 
@@ -224,41 +224,41 @@ namespace ExcelReading
 
                                     foreach (PropertyInfo propObjItem in props)
                                     {
-                                        if (Convert.ToString(propObjItem.Name).Equals(Convert.ToString(kvp.Key)))
+                                        if (propObjItem.Name.Equals(kvp.Key))
                                         {
                                             // BOOLEAN
 
-                                            if (Convert.ToString(itemArray[1]).ToUpper().Equals("BOOLEAN"))
+                                            if (itemArray[1].ToUpper().Equals("BOOLEAN"))
                                             {
-                                                propObjItem.SetValue(paramObj, Convert.ToBoolean(itemArray[0].ToString()), null);
+                                                propObjItem.SetValue(paramObj, Convert.ToBoolean(itemArray[0]), null);
                                             }
 
                                             // STRING
 
-                                            if (Convert.ToString(itemArray[1]).ToUpper().Equals("STRING"))
+                                            if (itemArray[1].ToUpper().Equals("STRING"))
                                             {
-                                                propObjItem.SetValue(paramObj, Convert.ToString(itemArray[0].ToString()), null);
+                                                propObjItem.SetValue(paramObj, itemArray[0], null);
                                             }
 
                                             // DOUBLE
 
-                                            if (Convert.ToString(itemArray[1]).ToUpper().Equals("DOUBLE"))
+                                            if (itemArray[1].ToUpper().Equals("DOUBLE"))
                                             {
-                                                propObjItem.SetValue(paramObj, Convert.ToDouble(itemArray[0].ToString()), null);
+                                                propObjItem.SetValue(paramObj, Convert.ToDouble(itemArray[0]), null);
                                             }
 
                                             // DATETIME
 
-                                            if (Convert.ToString(itemArray[1]).ToUpper().Equals("DATETIME"))
+                                            if (itemArray[1].ToUpper().Equals("DATETIME"))
                                             {
-                                                propObjItem.SetValue(paramObj, Convert.ToDateTime(itemArray[0].ToString()), null);
+                                                propObjItem.SetValue(paramObj, Convert.ToDateTime(itemArray[0]), null);
                                             }
 
                                             // INT
 
-                                            if (Convert.ToString(itemArray[1]).ToUpper().Equals("INT"))
+                                            if (itemArray[1].ToUpper().Equals("INT"))
                                             {
-                                                propObjItem.SetValue(paramObj, Convert.ToInt32(itemArray[0].ToString()), null);
+                                                propObjItem.SetValue(paramObj, Convert.ToInt32(itemArray[0]), null);
                                             }
                                         }
                                     }

@@ -63,8 +63,7 @@ namespace ElviNor.FrameworkLib
                         foreach (PropertyInfo dInfo in dInfos)
                         {
                             // Properties pair by exact, case-sensitive name.
-                            if (Convert.ToString(info.Name)
-                                    .Equals(Convert.ToString(dInfo.Name)))
+                            if (info.Name.Equals(dInfo.Name))
                             {
                                 // If value found is not null, then only proceed on validation
                                 if (info.GetValue(obj, null) != null)

@@ -142,13 +142,13 @@ namespace ElviNor.FrameworkLib
                             {
                                 // The match is case-sensitive, so a key that names no property is
                                 // skipped but is still recorded for placeholder substitution.
-                                if (Convert.ToString(property.Name).Equals(Convert.ToString(ruleKey)))
+                                if (property.Name.Equals(ruleKey))
                                 {
-                                    if (Convert.ToString(datatype).ToUpper().Equals("STRING"))
+                                    if (datatype.ToUpper().Equals("STRING"))
                                     {
-                                        if (Convert.ToString(direction).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
-                                            if (ruleValue.ToString().Equals(string.Empty))
+                                            if (ruleValue.Equals(string.Empty))
                                             {
                                                 // An empty string input clears the property to null
                                                 // rather than to an empty string.
@@ -156,15 +156,15 @@ namespace ElviNor.FrameworkLib
                                             }
                                             else
                                             {
-                                                property.SetValue(returnObject, ruleValue.ToString(), null);                                                    
+                                                property.SetValue(returnObject, ruleValue, null);                                                    
                                             }
                                         }
-                                        else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             // The raw text, which may hold placeholders, is set
                                             // before the evaluated value is recorded; only the
                                             // recorded value reaches the caller.
-                                            property.SetValue(returnObject, ruleValue.ToString(), null);
+                                            property.SetValue(returnObject, ruleValue, null);
                                             if (Convert.ToBoolean(derived))
                                             {
                                                 StringBuilder strBuild = new StringBuilder();
@@ -181,42 +181,42 @@ namespace ElviNor.FrameworkLib
                                                 // Entries are stored as "value|datatype" and split
                                                 // at the last '|' later.
                                                 ruleOutputAttributes.Add(property.Name, 
-                                                    Convert.ToString(ValidationEngine<T>.EvaluateExpression(strBuild.ToString())) 
+                                                    ValidationEngine<T>.EvaluateExpression(strBuild.ToString()) 
                                                                 + "|" + datatype);
                                             }
                                             else
                                             {
-                                                ruleOutputAttributes.Add(property.Name, ruleValue.ToString() + "|" + datatype);
+                                                ruleOutputAttributes.Add(property.Name, ruleValue + "|" + datatype);
                                             }
                                         }
                                     }
 
-                                    if (Convert.ToString(datatype).ToUpper().Equals("BOOLEAN"))
+                                    if (datatype.ToUpper().Equals("BOOLEAN"))
                                     {
-                                        if (Convert.ToString(direction).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
                                             if (!string.IsNullOrEmpty(ruleValue))
                                             {
                                                 property.SetValue(returnObject, Convert.ToBoolean(ruleValue), null);
                                             }  
                                         }
-                                        else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             if (!string.IsNullOrEmpty(ruleValue))
                                             {
                                                 property.SetValue(returnObject, Convert.ToBoolean(ruleValue), null);
-                                                ruleOutputAttributes.Add(property.Name, ruleValue.ToString() + "|" + datatype); 
+                                                ruleOutputAttributes.Add(property.Name, ruleValue + "|" + datatype); 
                                             }
                                         }
                                     }
 
-                                    if (Convert.ToString(datatype).ToUpper().Equals("DOUBLE"))
+                                    if (datatype.ToUpper().Equals("DOUBLE"))
                                     {
-                                        if (Convert.ToString(direction).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
                                             property.SetValue(returnObject, Convert.ToDouble(ruleValue), null);                                            
                                         }
-                                        else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             if (Convert.ToBoolean(derived))
                                             {
@@ -233,18 +233,18 @@ namespace ElviNor.FrameworkLib
                                             else
                                             {
                                                 property.SetValue(returnObject, Convert.ToDouble(ruleValue), null);
-                                                ruleOutputAttributes.Add(property.Name, ruleValue.ToString() + "|" + datatype);
+                                                ruleOutputAttributes.Add(property.Name, ruleValue + "|" + datatype);
                                             }
                                         }
                                     }
 
-                                    if (Convert.ToString(datatype).ToUpper().Equals("INT"))
+                                    if (datatype.ToUpper().Equals("INT"))
                                     {
-                                        if (Convert.ToString(direction).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
                                             property.SetValue(returnObject, Convert.ToInt32(ruleValue), null);                                            
                                         }
-                                        else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             if (Convert.ToBoolean(derived))
                                             {
@@ -259,36 +259,36 @@ namespace ElviNor.FrameworkLib
                                             else
                                             {
                                                 property.SetValue(returnObject, Convert.ToInt32(ruleValue), null);
-                                                ruleOutputAttributes.Add(property.Name, ruleValue.ToString() + "|" + datatype);
+                                                ruleOutputAttributes.Add(property.Name, ruleValue + "|" + datatype);
                                             }
                                         }
                                     }
 
-                                    if (Convert.ToString(datatype).ToUpper().Equals("DATETIME"))
+                                    if (datatype.ToUpper().Equals("DATETIME"))
                                     {
-                                        if (Convert.ToString(direction).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
                                             property.SetValue(returnObject, Convert.ToDateTime(ruleValue), null);                                            
                                         }
-                                        else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             property.SetValue(returnObject, Convert.ToDateTime(ruleValue), null);
-                                            ruleOutputAttributes.Add(property.Name, ruleValue.ToString() + "|" + datatype);
+                                            ruleOutputAttributes.Add(property.Name, ruleValue + "|" + datatype);
                                         }
                                     }
 
                                     // The datatype check is an exact match after upper-casing, so
                                     // "List<Object>" matches but "List<object >" does not.
-                                    if (Convert.ToString(datatype).ToUpper().Equals("LIST<OBJECT>"))
+                                    if (datatype.ToUpper().Equals("LIST<OBJECT>"))
                                     {
                                         List<Object> items = new List<Object>();
                                         items.Add(ruleValue);
 
-                                        if (Convert.ToString(direction).ToUpper().Equals("INPUT"))
+                                        if (direction.ToUpper().Equals("INPUT"))
                                         {
                                             property.SetValue(returnObject, items, null);                                            
                                         }
-                                        else if (Convert.ToString(direction).ToUpper().Equals("OUTPUT"))
+                                        else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             property.SetValue(returnObject, items, null);
                                             // The value is written back later as a list of it.
@@ -307,7 +307,7 @@ namespace ElviNor.FrameworkLib
                         // Matching relies on T's Equals override; with the default reference
                         // equality a fresh object never equals the caller's object, so no rule
                         // would ever match.
-                        if (Convert.ToBoolean(paramObj.Equals(returnObject)))
+                        if (paramObj.Equals(returnObject))
                         {
                             // Each output carries its own datatype, so the outputs are written
                             // whatever the type of the rule's last element.
@@ -320,29 +320,29 @@ namespace ElviNor.FrameworkLib
                                     List<string> valueAndType = new List<string> { d.Value.Substring(0, d.Value.LastIndexOf('|')), d.Value.Substring(d.Value.LastIndexOf('|') + 1) };
                                     foreach (PropertyInfo p in paramProperties)
                                     {
-                                        if (Convert.ToString(p.Name).Equals(Convert.ToString(d.Key)))
+                                        if (p.Name.Equals(d.Key))
                                         {
-                                            if (Convert.ToString(valueAndType[1]).ToUpper().Equals("BOOLEAN"))
+                                            if (valueAndType[1].ToUpper().Equals("BOOLEAN"))
                                             {
-                                                p.SetValue(paramObj, Convert.ToBoolean(valueAndType[0].ToString()), null);
+                                                p.SetValue(paramObj, Convert.ToBoolean(valueAndType[0]), null);
                                             }
-                                            else if (Convert.ToString(valueAndType[1]).ToUpper().Equals("STRING"))
+                                            else if (valueAndType[1].ToUpper().Equals("STRING"))
                                             {
-                                                p.SetValue(paramObj, Convert.ToString(valueAndType[0].ToString()), null);
+                                                p.SetValue(paramObj, valueAndType[0], null);
                                             }
-                                            else if (Convert.ToString(valueAndType[1]).ToUpper().Equals("DOUBLE"))
+                                            else if (valueAndType[1].ToUpper().Equals("DOUBLE"))
                                             {
-                                                p.SetValue(paramObj, Convert.ToDouble(valueAndType[0].ToString()), null);
+                                                p.SetValue(paramObj, Convert.ToDouble(valueAndType[0]), null);
                                             }
-                                            else if (Convert.ToString(valueAndType[1]).ToUpper().Equals("DATETIME"))
+                                            else if (valueAndType[1].ToUpper().Equals("DATETIME"))
                                             {
-                                                p.SetValue(paramObj, Convert.ToDateTime(valueAndType[0].ToString()), null);
+                                                p.SetValue(paramObj, Convert.ToDateTime(valueAndType[0]), null);
                                             }
-                                            else if (Convert.ToString(valueAndType[1]).ToUpper().Equals("INT"))
+                                            else if (valueAndType[1].ToUpper().Equals("INT"))
                                             {
-                                                p.SetValue(paramObj, Convert.ToInt32(valueAndType[0].ToString()), null);
+                                                p.SetValue(paramObj, Convert.ToInt32(valueAndType[0]), null);
                                             }
-                                            else if (Convert.ToString(valueAndType[1]).ToUpper().Equals("LIST<OBJECT>"))
+                                            else if (valueAndType[1].ToUpper().Equals("LIST<OBJECT>"))
                                             {
                                                 p.SetValue(paramObj, new List<Object> { valueAndType[0] }, null);
                                             }

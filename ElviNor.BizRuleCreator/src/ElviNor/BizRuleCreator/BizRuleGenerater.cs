@@ -225,7 +225,7 @@ namespace ElviNor.BizRuleCreator
                 dlg.InitialDirectory = @"K:\";
                 if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    txtExcelPath.Text = dlg.FileName.ToString();
+                    txtExcelPath.Text = dlg.FileName;
                 }
             }
             catch (Exception ex)
@@ -310,7 +310,7 @@ namespace ElviNor.BizRuleCreator
                         if (strExistBelneBexFile.Substring(0, belneBexFileNamePrefix.Length).Equals(belneBexFileNamePrefix))
                         {
                             
-                            iCurrAttribNum = Convert.ToInt32(Convert.ToInt32(strExistBelneBexFile.Substring(belneBexAttributeClassNamePrefix.Length, iDotIndex - belneBexAttributeClassNamePrefix.Length)));
+                            iCurrAttribNum = Convert.ToInt32(strExistBelneBexFile.Substring(belneBexAttributeClassNamePrefix.Length, iDotIndex - belneBexAttributeClassNamePrefix.Length));
                             if (iCurrAttribNum > iAttribNameNumber)
                             {
                                 iAttribNameNumber = iCurrAttribNum;
@@ -629,10 +629,10 @@ namespace ElviNor.BizRuleCreator
                 List<string> lstFinalPropType = new List<string>();
                 foreach (string lista in propNameList)
                 {
-                    string strPrivatePropName = "_f" + lista.ToString().Split('|')[0].ToString();
-                    string strPublicPropName = lista.ToString().Split('|')[0].ToString();
-                    string strPropDir = lista.ToString().Split('|')[1].ToString();
-                    string strPropType = lista.ToString().Split('|')[2].ToString();
+                    string strPrivatePropName = "_f" + lista.Split('|')[0];
+                    string strPublicPropName = lista.Split('|')[0];
+                    string strPropDir = lista.Split('|')[1];
+                    string strPropType = lista.Split('|')[2];
                     bool IsOutputProp = false;
                     Type proptype;
                     // Type names match case-sensitively, as the grid offers them. Anything not
@@ -1365,7 +1365,7 @@ namespace ElviNor.BizRuleCreator
 
         private void dgvBizRuleMapper_CellValidated(object sender, DataGridViewCellEventArgs e)
         {
-            dgvBizRuleMapper.Rows[e.RowIndex].Cells[e.ColumnIndex].ErrorText = (string)null;
+            dgvBizRuleMapper.Rows[e.RowIndex].Cells[e.ColumnIndex].ErrorText = null;
         }
 
         /// <summary>

@@ -41,7 +41,7 @@ namespace ElviNor.BizRuleCreator
                 // These are the headers as Jet reports them, before any space removal.
                 foreach (DataColumn objColumn in objDs.Tables[0].Columns)
                 {
-                    objExcelFieldList.Add(objColumn.Caption.ToString());
+                    objExcelFieldList.Add(objColumn.Caption);
                 }
 
                 RemoveSpace(objDs);
@@ -83,7 +83,7 @@ namespace ElviNor.BizRuleCreator
             for (int i = 0; i < ds.Tables[0].Columns.Count; i++)
             {
                 // The cleaned caption is not stored back, so the headers stay unchanged.
-                string strValue = ds.Tables[0].Columns[i].Caption.ToString().Replace(" ", "").Trim();
+                string strValue = ds.Tables[0].Columns[i].Caption.Replace(" ", "").Trim();
             }
         }
 
@@ -166,9 +166,9 @@ namespace ElviNor.BizRuleCreator
 
                         IList<string> strList = strCol.Split('|');
 
-                        string strKey = strList[0].ToString();
-                        string strDirection = strList[1].ToString();
-                        string strType = strList[2].ToString();
+                        string strKey = strList[0];
+                        string strDirection = strList[1];
+                        string strType = strList[2];
 
                         XmlElement data = doc.CreateElement("data");
 

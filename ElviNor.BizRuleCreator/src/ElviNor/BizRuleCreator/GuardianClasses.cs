@@ -583,11 +583,11 @@ namespace ElviNor.BizRuleCreator
             {
                 // The Output argument is a named argument to the Direction attribute, emitted as a
                 // true or false literal that matches the direction flag.
-                property.CustomAttributes.Add(new CodeAttributeDeclaration("Direction", new CodeAttributeArgument("Output", new CodePrimitiveExpression(Convert.ToBoolean("false")))));
+                property.CustomAttributes.Add(new CodeAttributeDeclaration("Direction", new CodeAttributeArgument("Output", new CodePrimitiveExpression(false))));
             }
             else
             {
-                property.CustomAttributes.Add(new CodeAttributeDeclaration("Direction", new CodeAttributeArgument("Output", new CodePrimitiveExpression(Convert.ToBoolean("true")))));
+                property.CustomAttributes.Add(new CodeAttributeDeclaration("Direction", new CodeAttributeArgument("Output", new CodePrimitiveExpression(true))));
             }
             
             targetClass.Members.Add(property);
@@ -632,7 +632,7 @@ namespace ElviNor.BizRuleCreator
             // This strips the trailing " && ". If every property is an output, the builder is
             // empty and Remove throws.
             ifCondtion = ifCondtion.Remove(ifCondtion.Length - 4, 4);
-            CodeConditionStatement cond = null; ;
+            CodeConditionStatement cond = null;
 
             if (projType.Equals(".csproj"))
             {

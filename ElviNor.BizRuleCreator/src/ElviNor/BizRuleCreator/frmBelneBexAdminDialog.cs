@@ -322,11 +322,11 @@ namespace ElviNor.BizRuleCreator
                 newRuleID++;
 
                 dgvRulesetManagement.Rows.Add();
-                dgvRulesetManagement.Rows[iRowIndex].Cells["RuleID"].Value = newRuleID.ToString(); ;
-                NewRuleID = newRuleID.ToString(); ;
+                dgvRulesetManagement.Rows[iRowIndex].Cells["RuleID"].Value = newRuleID.ToString();
+                NewRuleID = newRuleID.ToString();
 
 
-                dgvRulesetManagement.Rows[dgvRulesetManagement.Rows.Count - 3].Cells["RuleID"].Value = (newRuleID -1).ToString(); ;
+                dgvRulesetManagement.Rows[dgvRulesetManagement.Rows.Count - 3].Cells["RuleID"].Value = (newRuleID -1).ToString();
             }
 
             objRuleXAttributeList.Clear();
@@ -640,7 +640,7 @@ namespace ElviNor.BizRuleCreator
                 // Row 0 holds each column's type definition rather than a rule, so it is styled,
                 // frozen and made read-only to keep it from being edited or scrolled away.
                 dgvRulesetManagement.Rows[0].DefaultCellStyle.BackColor = System.Drawing.Color.LightGray;
-                dgvRulesetManagement.Rows[0].DefaultCellStyle.Font = new System.Drawing.Font("Vardana", 8, System.Drawing.FontStyle.Italic); ;
+                dgvRulesetManagement.Rows[0].DefaultCellStyle.Font = new System.Drawing.Font("Vardana", 8, System.Drawing.FontStyle.Italic);
                 dgvRulesetManagement.Rows[0].ReadOnly = true;
                 dgvRulesetManagement.Rows[0].Cells[0].Selected = false;
                 dgvRulesetManagement.Rows[0].Frozen = true;
@@ -888,7 +888,7 @@ namespace ElviNor.BizRuleCreator
 
                     // RowsAdded fires with the index of the new blank row, so e.RowIndex - 1 is
                     // the row that has just received data.
-                    dgvRulesetManagement.Rows[e.RowIndex - 1].Cells["RuleID"].Value = GetNewRuleID().ToString(); ;
+                    dgvRulesetManagement.Rows[e.RowIndex - 1].Cells["RuleID"].Value = GetNewRuleID().ToString();
                     NewRuleID = GetNewRuleID().ToString();
                 }
             }
