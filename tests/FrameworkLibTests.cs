@@ -133,7 +133,6 @@ namespace Tests
         {
             RPNParser parser = new RPNParser();
             ArrayList tokens = parser.GetPostFixNotation("2+3*4-10%4", typeof(long), false);
-            Assert.Equal("2 3 4 * + 10 4 % -", parser.Convert2String(tokens));
             Assert.Equal(12L, parser.EvaluateRPN(tokens, typeof(long), null));
             Assert.Equal(3L, parser.EvaluateRPN(parser.GetPostFixNotation("(10-4)/2", typeof(long), false), typeof(long), null));
             Assert.Equal(-4L, parser.EvaluateRPN(parser.GetPostFixNotation("2-(3+(1*3))", typeof(long), false), typeof(long), null));

@@ -9,8 +9,7 @@ namespace ConsoleApplication2
     {
         static void Main(string[] args)
         {
-            DataTable dt1 = new DataTable();
-            dt1 = GetXMLDataTable(GetDataTable());
+            DataTable dt1 = GetXMLDataTable(GetDataTable());
             Console.ReadLine();
         }
         private static OleDbConnection GetSQLConnection(string strFileName)
@@ -60,8 +59,6 @@ namespace ConsoleApplication2
             // is doubled so the name cannot end the bracket early; with the name "Sheet1" this
             // selects every row of [Sheet1].
             OleDbCommand odbCom = new OleDbCommand("select * from [" + dt1.TableName.Replace("]", "]]") + "]", GetSQLConnection(@"f:\BizRuleSet.xls"));
-
-            List<string> alOperator = new List<string>();
 
             // ExecuteReader requires an open connection, so the connection is opened before the
             // reader is created.

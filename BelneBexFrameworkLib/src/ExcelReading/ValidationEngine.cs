@@ -25,11 +25,9 @@ namespace ExcelReading
         public static T Run<T>(string ruleFileName, T obj) 
             where T: new()
         {
-            T value = new T();
-            // The instance created above is replaced at once; the result is the same object that
+            // The result is the same object that
             // was passed in, possibly with outputs written onto it.
-            value = ValidateRule<T>(GetXMLNodes(ruleFileName),obj);
-            return value;
+            return ValidateRule<T>(GetXMLNodes(ruleFileName),obj);
         }
 
         /// <summary>
@@ -76,8 +74,6 @@ namespace ExcelReading
                 string operations = string.Empty;
                 string dataType = string.Empty;
                 string direction = string.Empty;
-                string lav = string.Empty;
-                int i = 0;
                 // The object the rule's values are written into; it is made afresh after a rule
                 // that does not match, so a property the next rule leaves out stays unset.
                 T outPutData = new T();
@@ -134,10 +130,9 @@ namespace ExcelReading
                                             // The value and its type are stored together, for
                                             // example "12.5|DOUBLE", and split again at the last
                                             // '|' when written back.
-                                            lav = value + "|" + dataType;
                                             // Only output values are kept here, for copying onto
                                             // the caller's object once a rule matches.
-                                            output.Add(property.Name, lav);
+                                            output.Add(property.Name, value + "|" + dataType);
                                         }
 
                                     }
@@ -151,8 +146,7 @@ namespace ExcelReading
                                         else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             property.SetValue(outPutData, Convert.ToBoolean(value), null);
-                                            lav = value + "|" + dataType;
-                                            output.Add(property.Name, lav);
+                                            output.Add(property.Name, value + "|" + dataType);
                                         }
                                     }
 
@@ -165,8 +159,7 @@ namespace ExcelReading
                                         else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             property.SetValue(outPutData, Convert.ToDouble(value), null);
-                                            lav = value + "|" + dataType;
-                                            output.Add(property.Name, lav);
+                                            output.Add(property.Name, value + "|" + dataType);
                                         }
                                     }
 
@@ -179,8 +172,7 @@ namespace ExcelReading
                                         else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             property.SetValue(outPutData, Convert.ToInt32(value), null);
-                                            lav = value + "|" + dataType;
-                                            output.Add(property.Name, lav);
+                                            output.Add(property.Name, value + "|" + dataType);
                                         }
                                     }
                                     if (dataType.ToUpper().Equals("DATETIME"))
@@ -195,16 +187,14 @@ namespace ExcelReading
                                         else if (direction.ToUpper().Equals("OUTPUT"))
                                         {
                                             property.SetValue(outPutData, Convert.ToDateTime(value), null);
-                                            lav = value + "|" + dataType;
-                                            output.Add(property.Name, lav);
+                                            output.Add(property.Name, value + "|" + dataType);
                                         }
                                     }
                                 }
                             }
                         } while (nodes.Current.MoveToNext());
 
-                        ValidationAttributes<T> u = new ValidationAttributes<T>(paramObj);
-                        // Calls the Equals of T itself, not the wrapper built just above; rule
+                        // Calls the Equals of T itself, not of a wrapper; rule
                         // matching only works if T overrides Equals to compare its input
                         // properties.
                         if (paramObj.Equals(outPutData))
@@ -262,7 +252,6 @@ namespace ExcelReading
                             outPutData = new T();
                         }
                     }
-                    i = i + 1;
                 }
                 
             }

@@ -48,14 +48,10 @@ namespace ExcelReading
                 // comparison.
                 objXML.CAPCount = "=6";
 
-                IssueParameter objIssue1 = new IssueParameter();
-
-                Param1 objXMLReturn = new Param1();
-
                 // This calls Run on ValidationEngine, a type outside this class, not the private
                 // Run below. Param1 must be, or derive from, IssueParameter, because ValidateRule
                 // casts the record to that type.
-                objXMLReturn = ValidationEngine<Param1>.Run<Param1>(inputXmlPath, objXML);
+                Param1 objXMLReturn = ValidationEngine<Param1>.Run<Param1>(inputXmlPath, objXML);
 
                 Console.WriteLine("Final output value is {0} and {1}", objXMLReturn.IsRequired.ToString(), objXMLReturn.Count.ToString());
 
@@ -78,7 +74,6 @@ namespace ExcelReading
             string value = string.Empty;
             string oper = string.Empty;
             string dataType = string.Empty;
-            string comparisionString = string.Empty;
 
 
             // paramObj must be an assembly-qualified type name string, or a name found in the
@@ -146,7 +141,6 @@ namespace ExcelReading
             string value = string.Empty;
             string oper = string.Empty;
             string dataType = string.Empty;
-            string comparisionString = string.Empty;
             string direction = string.Empty;
 
             // default(T) is null only for reference types. For a value type T, the new() call is
@@ -315,7 +309,6 @@ namespace ExcelReading
             string value = string.Empty;
             string oper = string.Empty;
             string dataType = string.Empty;
-            string comparisionString = string.Empty;
             string direction = string.Empty;
 
 
@@ -453,7 +446,6 @@ namespace ExcelReading
             string value = string.Empty;
             string oper = string.Empty;
             string dataType = string.Empty;
-            string comparisionString = string.Empty;
 
             pathExpression = "/Parameter/Rule";
 

@@ -202,9 +202,6 @@ namespace ExcelReading
                         }
                         while (nodes.Current.MoveToNext());
 
-                        // Test the condition
-                        ValidationAttributes<T> test = new ValidationAttributes<T>(paramObj);
-
                         // Equals compares only properties marked Direction(Output = false), so
                         // output values in the rule have no effect on whether it matches. paramObj
                         // and objXML are both T, which passes the type check in Equals.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Text;
 
 namespace ElviNor.FrameworkLib
 {
@@ -78,21 +77,6 @@ namespace ElviNor.FrameworkLib
                 output.Add(operators.Pop());
             }
             return output;
-        }
-
-        /// <summary>
-        /// The postfix tokens separated by spaces, e.g. "2 3 * 1 +".
-        /// </summary>
-        public string Convert2String(ArrayList alTokens)
-        {
-            StringBuilder sb = new StringBuilder();
-            foreach (object token in alTokens)
-            {
-                if (sb.Length > 0)
-                    sb.Append(' ');
-                sb.Append(token);
-            }
-            return sb.ToString();
         }
 
         /// <summary>

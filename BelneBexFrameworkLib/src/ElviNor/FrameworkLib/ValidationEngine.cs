@@ -39,17 +39,11 @@ namespace ElviNor.FrameworkLib
         /// </summary>
         public static T Run<T>(string ruleFileName, T obj) where T : new()
         {
-            // Reference types start as null here and value types as a new T; the result is
-            // overwritten by the call below anyway.
-            T validateObj = default(T) == null ? default(T) : new T();
-
             // Reset before evaluation so a run with no matching rule reports false.
             IsRuleMatched = false;
 
-            validateObj = (T)ValidationEngine<T>.ValidateRule<T>(
+            return ValidationEngine<T>.ValidateRule<T>(
                                     ValidationEngine<T>.GetXMLNodes(ruleFileName), obj);
-
-            return validateObj;
         }
 
         private static XPathNodeIterator GetXMLNodes(string fileName)
@@ -74,8 +68,6 @@ namespace ElviNor.FrameworkLib
                 RPNParser objRPNParser = new RPNParser();
                 // 64-bit integers are used to represent the value of the supplied expression
                 ArrayList alTokens = objRPNParser.GetPostFixNotation(strExpr, Type.GetType("System.Int64"), false);
-                // The token string is built but never read.
-                string tokenString = objRPNParser.Convert2String(alTokens);
                 return objRPNParser.EvaluateRPN(alTokens, Type.GetType("System.Int64"), null).ToString();
             }
             catch (Exception ex)
@@ -110,7 +102,6 @@ namespace ElviNor.FrameworkLib
                     paramObjDictionary.Add(p.Name, Convert.ToString(p.GetValue(paramObj, null)));
 
                 IDictionary<string, string> ruleHelperDictionary = new Dictionary<string, string>();
-                int iRuleCnt = 0;
                 // Rules are tried in file order, and the first match wins because of the break
                 // further down.
                 while (nodes.MoveNext())
@@ -303,7 +294,6 @@ namespace ElviNor.FrameworkLib
                         }
                         while (nodes.Current.MoveToNext());
 
-                        ValidationAttributes<T> validationAttributes = new ValidationAttributes<T>(paramObj);
                         // Matching relies on T's Equals override; with the default reference
                         // equality a fresh object never equals the caller's object, so no rule
                         // would ever match.
@@ -366,7 +356,6 @@ namespace ElviNor.FrameworkLib
                             returnObject = new T();
                         }
                     }
-                    iRuleCnt++;
                 }
                 // The caller's object comes back unchanged when no rule matches.
                 return paramObj;

@@ -408,19 +408,9 @@ namespace ElviNor.BizRuleCreator
             objXmlDoc.XmlResolver = null;
             objXmlDoc.Load(strBelneBexFile);
             // Extract the Ruleset Name
-            string strRulesetName = string.Empty;
-            strRulesetName = objXmlDoc.SelectSingleNode(@"/Types/RuleSetName/@text").Value;
-            objRuleset.RulesetName = strRulesetName;
-
-
-            string strRulesetDesc = string.Empty;
-            strRulesetDesc = objXmlDoc.SelectSingleNode(@"/Types/RuleSetDescription/@text").Value;
-            objRuleset.RulesetDescription = strRulesetDesc;
-            
-
-            string strAttributeClassName = string.Empty;
-            strAttributeClassName = objXmlDoc.SelectSingleNode(@"/Types/RuleSetClass/@name").Value;
-            objRuleset.RulesetAttributeClassName = strAttributeClassName;
+            objRuleset.RulesetName = objXmlDoc.SelectSingleNode(@"/Types/RuleSetName/@text").Value;
+            objRuleset.RulesetDescription = objXmlDoc.SelectSingleNode(@"/Types/RuleSetDescription/@text").Value;
+            objRuleset.RulesetAttributeClassName = objXmlDoc.SelectSingleNode(@"/Types/RuleSetClass/@name").Value;
             objRuleset.RulesetFileName = Path.GetFileName(strBelneBexFile);
 
             return objRuleset;
@@ -432,20 +422,12 @@ namespace ElviNor.BizRuleCreator
         /// </summary>
         private IList<BelneBexAttribute> PrepareListFromBelneBexForUpdate(string strBelneBexFile)
         {
-            DataSet dsBelneBexData = new DataSet();
             XmlDocument objXmlDoc = new XmlDocument();
             objXmlDoc.XmlResolver = null;
             objXmlDoc.Load(strBelneBexFile);
 
             // Retreive the class name for update
-            string strAttributeClassName = string.Empty;
-            strAttributeClassName = objXmlDoc.SelectSingleNode(@"/Types/RuleSetClass/@name").Value;
-            ClassNameForUpdate = strAttributeClassName;
-            // Create navigator
-            XPathNavigator objNav = objXmlDoc.CreateNavigator();
-
-            // Move to the child element
-            XPathNodeIterator objNodeIterator = objNav.Select("Types/RuleSetClass/Declaration/Fields");
+            ClassNameForUpdate = objXmlDoc.SelectSingleNode(@"/Types/RuleSetClass/@name").Value;
 
             IList<BelneBexAttribute> lstBelneBexAttribute = new List<BelneBexAttribute>();
             
@@ -742,16 +724,8 @@ namespace ElviNor.BizRuleCreator
                     // full path set by UpdateExistingBelneBexSet, and PopulateBelneBexForUpdate reloads
                     // the file through it.
                     objRuleset.RulesetFileOutputDirectoryForUpdate = Path.GetDirectoryName(strBelneBexFileName);
-                    DataSet dsBelneBexForUpdate = new DataSet();
-                    dsBelneBexForUpdate = PopulateBelneBexForUpdate(RulesetFileName);
+                    DataSet dsBelneBexForUpdate = PopulateBelneBexForUpdate(RulesetFileName);
                     GenerateObjectPropertyName(dsBelneBexForUpdate, 1);
-                    string strPathSource = string.Empty;
-                    string strPathTarget = string.Empty;
-
-
-                    strPathSource = Path.Combine(Path.GetDirectoryName(strBelneBexFileName));
-
-                    strPathTarget = Path.GetFileName(strBelneBexFileName);
 
                     objBizRuleMapper.UpdateRulXXML(dsBelneBexForUpdate, objRuleset);
                 }
@@ -779,11 +753,8 @@ namespace ElviNor.BizRuleCreator
         {
             try
             {
-                
-                IList<BelneBexAttribute> lstOfBelneBexAttribsForUpdate = new List<BelneBexAttribute>();
-                
                 // Prepare an IList of BelneBex attributes from the modified GridView
-                lstOfBelneBexAttribsForUpdate = PrepareFinalListFromBelneBexForUpdate(dgvBizRuleMapper);
+                IList<BelneBexAttribute> lstOfBelneBexAttribsForUpdate = PrepareFinalListFromBelneBexForUpdate(dgvBizRuleMapper);
                                 
 
                 // Create a temp BelneBex Dataset with Attributes as Data Columns
@@ -794,12 +765,6 @@ namespace ElviNor.BizRuleCreator
                 XmlDocument objXmlDoc = new XmlDocument();
                 objXmlDoc.XmlResolver = null;
                 objXmlDoc.Load(strBelnebexFileForUpdate);
-
-                // Create navigator
-                XPathNavigator objNav = objXmlDoc.CreateNavigator();
-
-                // Move to the child element
-                XPathNodeIterator objNodeIterator = objNav.Select("Types/RuleSetClass/RuleSet/Rule");
 
                 XmlNodeList objXmlList = objXmlDoc.SelectNodes("Types/RuleSetClass/RuleSet/Rule");
                 DataRow dtRow;
@@ -860,7 +825,6 @@ namespace ElviNor.BizRuleCreator
                     }
                 }
 
-                int iIndexNum = 0;
                 foreach (DataColumn dtCol in ds.Tables[0].Columns)
                 {
                     foreach (DataGridViewRow gridRow in dgvBizRuleMapper.Rows)
@@ -932,9 +896,6 @@ namespace ElviNor.BizRuleCreator
                             }
                         }
                     }
-
-                    iIndexNum++;
-
 
                 }
 
@@ -1078,10 +1039,8 @@ namespace ElviNor.BizRuleCreator
         {
             try
             {
-                RulesetObject objOfRulesetForUpdate = new RulesetObject();
-
                 // Retrieve the name of the ruleset, description, Class Name and RulXfile Name in an Object?
-                objOfRulesetForUpdate = PrepareListFromRulesetForUpdate(strBelneBexFile);
+                RulesetObject objOfRulesetForUpdate = PrepareListFromRulesetForUpdate(strBelneBexFile);
 
                 // Set the name of the ruleset, description, Class Name and RulXfile Name in the control
                 txtRulesetName.Text = objOfRulesetForUpdate.RulesetName;
@@ -1106,11 +1065,9 @@ namespace ElviNor.BizRuleCreator
         {
             try
             {                
-                IList<BelneBexAttribute> lstBelneBexAtt = new List<BelneBexAttribute>();
-
                 PopulateControlForUpdate(strBelneBexFile);
                 
-                lstBelneBexAtt = PrepareListFromBelneBexForUpdate(strBelneBexFile);
+                IList<BelneBexAttribute> lstBelneBexAtt = PrepareListFromBelneBexForUpdate(strBelneBexFile);
 
                 foreach (BelneBexAttribute objBelneBexAtt in lstBelneBexAtt)
                 {

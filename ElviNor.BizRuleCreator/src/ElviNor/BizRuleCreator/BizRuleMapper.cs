@@ -17,7 +17,6 @@ namespace ElviNor.BizRuleCreator
         /// </summary>
         public DataTable GetAttributesForMapping(List<string> objExcelFieldList, List<string> objXMLFieldList)
         {
-            DataSet objDs = new DataSet();
             DataTable objTable = new DataTable();
             objTable.Columns.Add(new DataColumn("ExcelAttCol"));
             objTable.Columns.Add(new DataColumn("XMLAttCol"));
@@ -30,13 +29,11 @@ namespace ElviNor.BizRuleCreator
         {
             try
             {
-                DataSet objDs = new DataSet();
                 DataTable objTable = new DataTable();
 
                 List<string> objExcelFieldList = new List<string>();
-                List<string> objXMLFieldList = new List<string>();
 
-                objDs = ReadExcelFile(excelFilePath, "Sheet1$");
+                DataSet objDs = ReadExcelFile(excelFilePath, "Sheet1$");
 
                 // These are the headers as Jet reports them, before any space removal.
                 foreach (DataColumn objColumn in objDs.Tables[0].Columns)

@@ -155,11 +155,9 @@ namespace ElviNor.BizRuleCreator
             // The dialog raises OnRuleXGenerated after writing its output, and the handler then
             // collects the files from the temp folder.
             obj.OnRuleXGenerated += new EventHandler(frmRuleXGen_OnRuleXGenerated);                       
-            List<string> ExistingRuleXCSFileList = new List<string>();
             // GetExistingBelneBexFileList also sets SelectedProjectType from the selected project, so
             // it must run before the next lines read that property.
-            ExistingRuleXCSFileList = GetExistingBelneBexFileList();
-            obj.ExistingBelneBexFileList = ExistingRuleXCSFileList;
+            obj.ExistingBelneBexFileList = GetExistingBelneBexFileList();
             obj.SelectedProjectType = SelectedProjectType;
             // 0 is the value used for the create command; the update command passes 1.
             obj.DialogOpeningMode = 0;
@@ -172,19 +170,14 @@ namespace ElviNor.BizRuleCreator
            BizRuleGenerater obj = new BizRuleGenerater();
            obj.OnRuleXUpdated += new BizRuleGenerater.BelneBexEventHandler(frmRuleXGen_OnRuleXUpdated);            
           
-           List<string> ExistingRuleXCSFileList = new List<string>();
            // As with create, this call sets SelectedProjectType as a side effect, so it stays
            // ahead of the assignment below.
-           ExistingRuleXCSFileList = GetExistingBelneBexFileList();
-           obj.ExistingBelneBexFileList = ExistingRuleXCSFileList;
+           obj.ExistingBelneBexFileList = GetExistingBelneBexFileList();
            obj.SelectedProjectType = SelectedProjectType;
            // Update mode, paired with BelneBexFileNameForUpdate below.
            obj.DialogOpeningMode = 1;
-           SelectedItem oSelectedItem;
-           SelectedItems oSelectedItems;
-
            Project prj = VSEnvUtility.GetSelectedProjectHierarchyInstance();
-           oSelectedItem = VSEnvUtility.GetSelectedItem(prj.DTE);
+           SelectedItem oSelectedItem = VSEnvUtility.GetSelectedItem(prj.DTE);
            // Update works on the item currently selected in Solution Explorer; its full disk path
            // goes to the dialog, and the update handler later gets a file name back through
            // BelneBexEventArgs.
@@ -540,11 +533,7 @@ namespace ElviNor.BizRuleCreator
         {
             try
             {
-                int flag = 1;
-
-                StringBuilder AllArtifactNames = new StringBuilder();
                 bool isCreated = false;
-                bool isAuto = false;
                 Project mProject = GetSelectedProjectHierarchyInstance();
                 // The loop stops at the first folder named BizRuleGen in any letter case.
                 // isCreated then decides whether the folder is created and the framework reference
@@ -553,13 +542,9 @@ namespace ElviNor.BizRuleCreator
                 {
                     if (pj.Name.ToUpper().Equals("BIZRULEGEN"))
                     { 
-                        flag++;
                         isCreated = true;// folder  created
                         break;
                     }
-                  
-                    AllArtifactNames.Append(pj.Name);
-                    AllArtifactNames.Append("||");
                 }
                 if (!(isCreated))
                 {
@@ -607,7 +592,6 @@ namespace ElviNor.BizRuleCreator
                     ProjItmRuleFile.Properties.Item("CustomTool").Value = "BelneBexObjectGenerator";
                     mProject.Save();
                 }
-                string systemDrive = System.Environment.GetEnvironmentVariable("SystemRoot");
                 // The temp output can be removed here because AddFromFileCopy placed a copy inside
                 // the project. A failed delete shows a message box and does not throw.
                 DeleteTempOutputDir();
@@ -621,10 +605,6 @@ namespace ElviNor.BizRuleCreator
         {
             try
             {
-                int flag = 1;
-
-                StringBuilder AllArtifactNames = new StringBuilder();
-                bool isCreated = false;
                 Project mProject = GetSelectedProjectHierarchyInstance();
                 // Make the Rule generation perform in the Rule Updation directory in the solution
                 ProjectItem pItem = mProject.ProjectItems.Item("BIZRULEGEN");
@@ -639,8 +619,6 @@ namespace ElviNor.BizRuleCreator
                 mProject.Save();
                 ProjItmRuleFile.Properties.Item("CustomTool").Value = "BelneBexObjectGenerator";
                 mProject.Save();
-
-                string systemDrive = System.Environment.GetEnvironmentVariable("SystemRoot");
             }
             catch (Exception e)
             {
@@ -717,8 +695,7 @@ namespace ElviNor.BizRuleCreator
             string classFileName = string.Empty;
             string ruleFileName = string.Empty;
             HandleEvent();                                   
-            List<string> lstGenFiles = new List<string>();
-            lstGenFiles = GetAllGeneratedFiles(tempOutputDir);
+            List<string> lstGenFiles = GetAllGeneratedFiles(tempOutputDir);
 
             // If the temp folder holds several code or rule files, the last one returned by
             // GetFiles wins. If it holds none, the name stays string.Empty.

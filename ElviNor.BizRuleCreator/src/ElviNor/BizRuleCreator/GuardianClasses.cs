@@ -148,19 +148,14 @@ namespace ElviNor.BizRuleCreator
                 // Columns are created while the first rule with children is read, and for any key
                 // that a later rule brings.
                 bool preProcess = true;
-                //GENERATE DATASET TO INIT DATATABLE
-                DataSet ds = new DataSet();
 
                 DataTable dt = new DataTable();
-                System.Text.StringBuilder ruleValue = new System.Text.StringBuilder();
                 string colValue = string.Empty;
                 string ruleID = string.Empty;
                 string keyattr = string.Empty;
                 string valueattr = string.Empty;
-                string operatorattr = string.Empty;
                 string dataype = string.Empty;
                 string directionattr = string.Empty;
-                string derivedattr = string.Empty;
                 string allownull = string.Empty;
 
                 dt.Columns.Add(new DataColumn("RuleID"));
@@ -185,10 +180,8 @@ namespace ElviNor.BizRuleCreator
                         {
                             keyattr = node.GetAttribute("key", string.Empty);
                             valueattr = node.GetAttribute("value", string.Empty);
-                            operatorattr = node.GetAttribute("operator", string.Empty);
                             dataype = node.GetAttribute("datatype", string.Empty);
                             directionattr = node.GetAttribute("direction", string.Empty);
-                            derivedattr = node.GetAttribute("derived", string.Empty);
                             allownull = node.GetAttribute("allownull", string.Empty);
 
                             // Convert.ToBoolean throws a FormatException when the allownull
@@ -209,8 +202,6 @@ namespace ElviNor.BizRuleCreator
                                 dt.Columns.Add(new DataColumn(keyattr));
                             }
 
-                            ruleValue.Append(valueattr);
-                            ruleValue.Append(",");
                             dnr[keyattr] = valueattr;
                             //Populating the Direction Values in the cells
                             dr[keyattr] = dataype + " (" + directionattr + ")" + colValue;
@@ -280,8 +271,7 @@ namespace ElviNor.BizRuleCreator
                     parentNode.AppendChild(ruleNodeElement);
                     ruleNodeElement.SetAttribute("ID", dicOnodes.Key);
 
-                    Dictionary<string, string> nodefields = new Dictionary<string, string>();
-                    nodefields = objNewBelneBexList[dicOnodes.Key];
+                    Dictionary<string, string> nodefields = objNewBelneBexList[dicOnodes.Key];
                     
                     foreach (KeyValuePair<string, string> dicInodes in nodefields)
                     {
@@ -330,7 +320,6 @@ namespace ElviNor.BizRuleCreator
                 bool gridOK = false;
 
                 string key = string.Empty;
-                string value = string.Empty;
                 string curRuleNo = string.Empty;
                 // Convert.ToInt32 throws a FormatException when the rule ID is not numeric. This
                 // happens before the file is read.
@@ -356,7 +345,6 @@ namespace ElviNor.BizRuleCreator
                             do
                             {
                                 key = node.GetAttribute("key", string.Empty);
-                                value = node.GetAttribute("value", string.Empty);
                                 if (String.Equals(key, keyField))
                                 {
                                     //Point to the Underlying Attribute and Change Value

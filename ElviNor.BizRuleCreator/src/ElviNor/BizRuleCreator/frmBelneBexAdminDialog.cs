@@ -29,7 +29,6 @@ namespace ElviNor.BizRuleCreator
 
             try
             {
-                string strBelneBexFile = string.Empty;
                 dlgOpenFile.Filter = "BelneBex File(*.belnebex)|*.belnebex";
 
                 dlgOpenFile.Multiselect = true;
@@ -578,8 +577,6 @@ namespace ElviNor.BizRuleCreator
 
         private static System.Xml.XPath.XPathNodeIterator GetXMLNodes(string fileName)
         {
-            System.Xml.XPath.XPathNodeIterator xpathIter;
-
             System.Xml.XPath.XPathDocument xpDoc;
             using (XmlReader reader = XmlReader.Create(fileName))
             {
@@ -587,11 +584,7 @@ namespace ElviNor.BizRuleCreator
             }
             System.Xml.XPath.XPathNavigator navi = xpDoc.CreateNavigator();
 
-            System.Xml.XPath.XPathNodeIterator iter = navi.Select("Types/RuleSetClass/RuleSet/Rule");
-
-            xpathIter = iter;
-
-            return xpathIter;
+            return navi.Select("Types/RuleSetClass/RuleSet/Rule");
         }
 
         private DataTable GetDataTableFromSelectedBelneBex(string sBelneBexFile)
@@ -614,8 +607,7 @@ namespace ElviNor.BizRuleCreator
         {
             try
             {
-                DataTable dtTableOut = new DataTable();
-                dtTableOut = GetDataTableFromSelectedBelneBex(sBelneBexFile);
+                DataTable dtTableOut = GetDataTableFromSelectedBelneBex(sBelneBexFile);
                 dgvRulesetManagement.Rows.Clear();
                 dgvRulesetManagement.Columns.Clear();
 
@@ -921,8 +913,6 @@ namespace ElviNor.BizRuleCreator
         {
             try
             {
-                DataGridViewRow row = dgvRulesetManagement.Rows[e.RowIndex];
-
                 if (dgvRulesetManagement.Rows[e.RowIndex].IsNewRow) { return; }
             }
             catch (Exception ex)
@@ -940,11 +930,6 @@ namespace ElviNor.BizRuleCreator
         {
             try
             {
-                string strFieldName = this.KeyFieldName;
-                string strNewValue = this.FieldUpdatedValue;
-                string strOldValue = this.FieldOldValue;
-                string strRuleID = this.RuleID;
-
                 XMLRecordGenerator objXmlRecord = new XMLRecordGenerator();
                 objXmlRecord.GenerateNewBelneBexData(belneBexFileName, NewRuleXFieldValueList);
 
@@ -964,11 +949,6 @@ namespace ElviNor.BizRuleCreator
         {
             try
             {
-                string strFieldName = this.KeyFieldName;
-                string strNewValue = this.FieldUpdatedValue;
-                string strOldValue = this.FieldOldValue;
-                string strRuleID = this.RuleID;
-
                 XMLRecordGenerator objXmlRecord;
                 // The same attribute list is written once for every row except null or header-like
                 // rows, so it is applied repeatedly.
@@ -1106,8 +1086,7 @@ namespace ElviNor.BizRuleCreator
             // The inserted row follows the clicked row and is labelled "OR" in its header.
             // RowLeave later reads that label to choose the add action.
             dgvRulesetManagement.Rows[clickedRowHeaderIndex+1].HeaderCell.Value = "OR";
-            int newRowIndex = clickedRowHeaderIndex + 1;
-            NewAddedRowIndex = newRowIndex;
+            NewAddedRowIndex = clickedRowHeaderIndex + 1;
             // The condition is saved as a new rule under the next free ID, the last one of the
             // renumbered grid.
             NewRuleID = Convert.ToString(dgvRulesetManagement.Rows[dgvRulesetManagement.Rows.Count - 2].Cells["RuleID"].Value);
