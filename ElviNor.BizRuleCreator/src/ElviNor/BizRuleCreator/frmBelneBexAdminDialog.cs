@@ -632,7 +632,7 @@ namespace ElviNor.BizRuleCreator
                 // Row 0 holds each column's type definition rather than a rule, so it is styled,
                 // frozen and made read-only to keep it from being edited or scrolled away.
                 dgvRulesetManagement.Rows[0].DefaultCellStyle.BackColor = System.Drawing.Color.LightGray;
-                dgvRulesetManagement.Rows[0].DefaultCellStyle.Font = new System.Drawing.Font("Vardana", 8, System.Drawing.FontStyle.Italic);
+                dgvRulesetManagement.Rows[0].DefaultCellStyle.Font = new System.Drawing.Font("Verdana", 8, System.Drawing.FontStyle.Italic);
                 dgvRulesetManagement.Rows[0].ReadOnly = true;
                 dgvRulesetManagement.Rows[0].Cells[0].Selected = false;
                 dgvRulesetManagement.Rows[0].Frozen = true;
