@@ -25,8 +25,8 @@ namespace ExcelReading
         public static T Run<T>(string ruleFileName, T obj) 
             where T: new()
         {
-            // The result is the same object that
-            // was passed in, possibly with outputs written onto it.
+            // The result is the same object that was passed in, possibly with outputs written onto
+            // it.
             return ValidateRule<T>(GetXMLNodes(ruleFileName),obj);
         }
 
@@ -194,9 +194,8 @@ namespace ExcelReading
                             }
                         } while (nodes.Current.MoveToNext());
 
-                        // Calls the Equals of T itself, not of a wrapper; rule
-                        // matching only works if T overrides Equals to compare its input
-                        // properties.
+                        // Calls the Equals of T itself, not of a wrapper; rule matching only works if
+                        // T overrides Equals to compare its input properties.
                         if (paramObj.Equals(outPutData))
                         {
                             // Each output carries its own datatype, so the outputs are written

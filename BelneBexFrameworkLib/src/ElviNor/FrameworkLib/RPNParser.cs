@@ -140,11 +140,6 @@ namespace ElviNor.FrameworkLib
         {
             return new Operand(Convert.ToString(value), value);
         }
-
-        public override string ToString()
-        {
-            return Name;
-        }
     }
 
     /// <summary>

@@ -14,7 +14,6 @@ namespace ElviNor.BizRuleCreator
     using EnvDTE;
     using Microsoft.VisualStudio.Shell.Interop;
     using System.Text.RegularExpressions;
-    using System.Xml.XPath;
 
     /// <summary>
     /// Dialog that builds a rule set from spreadsheet columns, or updates an existing one,
